@@ -1,0 +1,11 @@
+using System;
+
+namespace alroZa.ShellHost.IoC;
+
+/// <summary>
+/// Marks an assembly for inclusion when scanning for IoC registrations.
+/// </summary>
+[AttributeUsage(AttributeTargets.Assembly)]
+public sealed class RegisterAssemblyInIoCAttribute : Attribute
+{
+}

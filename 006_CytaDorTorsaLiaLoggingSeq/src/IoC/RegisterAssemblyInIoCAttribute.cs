@@ -1,0 +1,9 @@
+using System;
+
+namespace CytaDor.TorsaLia.Logging.Seq.IoC;
+
+/// <summary>
+/// Allowed only on an assembly; it is a marker carrying no data.
+/// </summary>
+[AttributeUsage(AttributeTargets.Assembly)]
+public sealed class RegisterAssemblyInIoCAttribute : Attribute;

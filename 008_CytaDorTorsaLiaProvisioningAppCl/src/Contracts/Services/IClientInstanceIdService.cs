@@ -1,0 +1,6 @@
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
+
+public interface IClientInstanceIdService
+{
+    string GetInstanceId();
+}

@@ -1,0 +1,3 @@
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.FirmwareUpdater;
+
+public record OutputWithExitCode(string Output, int ExitCode);

@@ -1,0 +1,13 @@
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.Timezone.ConfigureNtp;
+
+/// <summary>
+/// The two failure states keep a badly formed server apart from an unreachable one.
+/// </summary>
+public enum ConfigureNtpViewState
+{
+    Default,
+    EnterNtpServer,
+    ValidatingNtpServer,
+    InvalidNtpServer,
+    NtpServerConnectionFailed
+}

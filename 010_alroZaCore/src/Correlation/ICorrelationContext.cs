@@ -1,0 +1,6 @@
+namespace alroZa.Core.Correlation;
+
+internal interface ICorrelationContext
+{
+    string? CorrelationId { get; }
+}

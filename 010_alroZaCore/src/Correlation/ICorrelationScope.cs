@@ -1,0 +1,6 @@
+namespace alroZa.Core.Correlation;
+
+internal interface ICorrelationScope
+{
+    void EnsureCorrelationInScope();
+}

@@ -1,0 +1,11 @@
+namespace alroZa.Core.DataAnnotations
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class DoNotAssignInTestBuilderAttribute : Attribute
+    {
+        public DoNotAssignInTestBuilderAttribute()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace alroZa.Core.DataAnnotations
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class IdentifierAttribute : Attribute
+    {
+        public IdentifierAttribute()
+        {
+        }
+    }
+}

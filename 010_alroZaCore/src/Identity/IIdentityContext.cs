@@ -1,0 +1,6 @@
+namespace alroZa.Core.Identity;
+
+internal interface IIdentityContext
+{
+    string? TenantId { get; }
+}

@@ -1,0 +1,7 @@
+namespace alroZa.Core.IoC;
+
+[DoNotRegisterInIoc]
+internal interface IAlrozaRootServiceProvider : IAlrozaServiceProvider
+{
+    IAlrozaServiceScope CreateServiceScope();
+}

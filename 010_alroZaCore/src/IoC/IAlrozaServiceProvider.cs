@@ -1,0 +1,11 @@
+namespace alroZa.Core.IoC;
+
+[DoNotRegisterInIoc]
+public interface IAlrozaServiceProvider
+{
+    object Resolve(Type type);
+
+    T Resolve<T>();
+
+    IEnumerable<T> ResolveAll<T>();
+}

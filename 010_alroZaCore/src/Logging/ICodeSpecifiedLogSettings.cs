@@ -1,0 +1,6 @@
+namespace alroZa.Core.Logging;
+
+internal interface ICodeSpecifiedLogSettings
+{
+    string? LogSourceName { get; }
+}

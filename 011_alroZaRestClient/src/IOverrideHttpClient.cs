@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace alroZa.RestClient
+{
+	internal interface IOverrideHttpClient
+	{
+		void OverrideHttpClient(HttpClient httpClient);
+	}
+}

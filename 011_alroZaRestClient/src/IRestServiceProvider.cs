@@ -1,0 +1,7 @@
+namespace alroZa.RestClient
+{
+	internal interface IRestServiceProvider
+	{
+		IRestService GetRestServiceByName(string serviceName);
+	}
+}

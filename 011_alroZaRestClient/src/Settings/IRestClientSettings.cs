@@ -1,0 +1,7 @@
+namespace alroZa.RestClient.Settings
+{
+	internal interface IRestClientSettings
+	{
+		string GetOverrideRelativeTestConnectionUrlOrDefault(string serviceName);
+	}
+}
