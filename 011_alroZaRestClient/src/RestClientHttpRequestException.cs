@@ -12,6 +12,17 @@ using System.Net.Http.Headers;
 /// </summary>
 public class RestClientHttpRequestException : HttpRequestException
 {   
+    public RestClientHttpRequestException(Uri? requestUri, HttpMethod? requestMethod, HttpStatusCode responseCode,
+        string? responseStringContent, HttpResponseHeaders responseHeaders)
+        : base($"{requestMethod} {requestUri} returned {(int)responseCode} {responseCode}", null, responseCode)
+    {
+        RequestUri = requestUri!;
+        RequestMethod = requestMethod!;
+        ResponseCode = responseCode;
+        ResponseStringContent = responseStringContent;
+        ResponseHeaders = responseHeaders;
+    }
+
     public Uri RequestUri { get; }
     
     public HttpMethod RequestMethod { get; }

@@ -1,5 +1,7 @@
 using System;
 
+[assembly: alroZa.ShellHost.IoC.RegisterAssemblyInIoC]
+
 namespace alroZa.ShellHost.IoC;
 
 /// <summary>

@@ -1,5 +1,7 @@
 using System;
 
+[assembly: CytaDor.TorsaLia.RestClient.IoC.RegisterAssemblyInIoC]
+
 namespace CytaDor.TorsaLia.RestClient.IoC;
 
 /// <summary>

@@ -1,5 +1,7 @@
 using System;
 
+[assembly: CytaDor.TorsaLia.Logging.Seq.IoC.RegisterAssemblyInIoC]
+
 namespace CytaDor.TorsaLia.Logging.Seq.IoC;
 
 /// <summary>

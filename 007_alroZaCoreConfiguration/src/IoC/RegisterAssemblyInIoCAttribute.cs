@@ -1,5 +1,7 @@
 using System;
 
+[assembly: alroZa.Core.Configuration.IoC.RegisterAssemblyInIoC]
+
 namespace alroZa.Core.Configuration.IoC;
 
 /// <summary>

@@ -1,3 +1,5 @@
+[assembly: CytaDor.TorsaLia.ProvisioningAppClient.Library.Properties.RegisterAssemblyInIoC]
+
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Properties;
 
 /// <summary>

@@ -32,6 +32,8 @@ public static class AssemblyDiscovery
 
     internal static Assembly[] GetIoCAssemblies()
     {
+        LoadMarkedAssembliesBesideProgram();
+
         var avaliableAssemblies = AppDomain.CurrentDomain.GetAssemblies();
 
         var trackedAssemblies = avaliableAssemblies
@@ -81,6 +83,25 @@ public static class AssemblyDiscovery
             .ToArray();
     }
 
+    /// <summary>
+    /// Parts whose types no other part names have no reference leading to them, so the assemblies
+    /// beside the program are loaded and the marked ones among them are found as roots.
+    /// </summary>
+    private static void LoadMarkedAssembliesBesideProgram()
+    {
+        foreach (var file in Directory.EnumerateFiles(AppContext.BaseDirectory, "*.dll"))
+        {
+            try
+            {
+                Assembly.Load(AssemblyName.GetAssemblyName(file));
+            }
+            catch (BadImageFormatException)
+            {
+                // native library
+            }
+        }
+    }
+
     private static bool HasRegisterAssemblyInIoCAttribute(AssemblyName asmName)
     {
         // Loads the referenced assembly to read its attributes, even when it turns out not to be
@@ -95,7 +116,7 @@ public static class AssemblyDiscovery
     {
         try
         {
-            return asm.GetCustomAttributes<RegisterAssemblyInIoCAttribute>().Any();
+            return asm.GetCustomAttributesData().Any(x => x.AttributeType.Name == typeof(RegisterAssemblyInIoCAttribute).Name);
         }
         catch (Exception ex)
         {

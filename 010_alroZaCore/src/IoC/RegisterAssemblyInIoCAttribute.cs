@@ -1,3 +1,5 @@
+[assembly: alroZa.Core.IoC.RegisterAssemblyInIoC]
+
 namespace alroZa.Core.IoC;
 
 /// <summary>

@@ -15,7 +15,7 @@ namespace alroZa.Core.Logging;
 internal class GlobalLogger : IGlobalLogger
 {
     private readonly WrapperLogger _wrapperLogger;
-    private readonly Logger _selfLogger;
+    private readonly Serilog.Core.Logger _selfLogger;
 
     public GlobalLogger(ICodeSpecifiedLogSettings codeTimeLogSettings, ILogSettings logSettings,
         IEnumerable<ILogSinkProviderGlobal> globalSinkProviders,

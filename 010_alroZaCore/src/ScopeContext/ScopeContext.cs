@@ -52,7 +52,7 @@ internal class ScopeContext : IScopeContext
             _values[key] = new ScopeContextProperty(key, propertyValue);
             // Log properties get the "Scope-" prefix, e.g. "Scope-tenantid".
             _logInternal.Enrich(ScopePropertyPrefix + key, propertyValue,
-                        withLifetimeAsLog: false);
+                        destructureObjects: false);
         }
     }
 

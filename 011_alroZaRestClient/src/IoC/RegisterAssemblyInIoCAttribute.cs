@@ -1,5 +1,7 @@
 using System;
 
+[assembly: alroZa.RestClient.IoC.RegisterAssemblyInIoC]
+
 namespace alroZa.RestClient.IoC;
 
 /// <summary>

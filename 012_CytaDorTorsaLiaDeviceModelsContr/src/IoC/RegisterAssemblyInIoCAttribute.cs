@@ -1,3 +1,5 @@
+[assembly: CytaDor.TorsaLia.DeviceModels.Contracts.IoC.RegisterAssemblyInIoC]
+
 namespace CytaDor.TorsaLia.DeviceModels.Contracts.IoC;
 
 /// <summary>

@@ -20,11 +20,11 @@ public class LegacyConfiguration : ConfigurationProvider, IConfigurationSource
         }
 
         // loading settings from app.config
-        foreach (var key in ConfigurationManager.AppSettings.AllKeys)
+        foreach (var key in System.Configuration.ConfigurationManager.AppSettings.AllKeys)
         {
             if (key is not null && !Data.ContainsKey(key))
             {
-                Data.Add(key, ConfigurationManager.AppSettings[key]);
+                Data.Add(key, System.Configuration.ConfigurationManager.AppSettings[key]);
             }
         }
     }
