@@ -126,14 +126,10 @@ namespace Fenlario.NET.Sdk.Files
 
         public async Task WriteFile(string filename, byte[] data)
         {
-            System.Collections.Generic.IEnumerator<FileSegment> enumerator = data.CreateFileSegments().GetEnumerator();
-
-            while (enumerator.MoveNext())
-            {
-                FileSegment request = enumerator.Current;
-                GnpMessage requestMessage = GnpMessage.Create(CoreCommand.FileTransfer, new byte[] { (byte)FileCommand.WriteFile }.Concat(request.ToBytes()));                
-                await GnpChannel.WriteWithoutResponseMessageAsync(requestMessage);
-            }
+            // The header must come first, because it tells the device the name and size before any
+            // segment.
+            await WriteFileHeaderInformation(filename, data);
+            await WriteFileSegments(data);
         }
 
         /// <summary>
@@ -165,6 +161,37 @@ namespace Fenlario.NET.Sdk.Files
                 if (!dataChecksum.SequenceEqual(info.Md5Checksum))
                 {
                     throw new FilesException("MD5 checksum validation failed");
+                }
+            }
+        }
+
+        private async Task WriteFileHeaderInformation(string filename, byte[] data)
+        {
+            try
+            {
+                await GnpChannel.Write(FileCommand.WriteFileHeader, new FileHeader(filename, data.Length)).FirstAsync();
+            }
+            catch (Exception e) when (e is NackException or TimeoutException)
+            {
+                throw new FilesException($"Failed to write file header information for file {filename} with data {data}");
+            }
+        }
+
+        /// <summary>
+        /// Stops at the first failed segment, so no later sequence numbers get sent.
+        /// </summary>
+        private async Task WriteFileSegments(byte[] data)
+        {
+            // File must be broken into 'segments' of data that can be sent to the device
+            foreach (FileSegment segment in FileSegment.From(data))
+            {
+                try
+                {
+                    await GnpChannel.Write(FileCommand.WriteFileSegment, segment.Data).FirstAsync();
+                }
+                catch (Exception e) when (e is NackException or TimeoutException)
+                {
+                    throw new FilesException($"Write file segment error at sequence {segment.SequenceNr}");
                 }
             }
         }

@@ -12,6 +12,13 @@ namespace Fenlario.NET.Sdk.Files
             this.Md5Checksum = md5Checksum;
         }
 
+        public FileInfo(string name, int size, bool isArchived)
+        {
+            Name = name;
+            Size = size;
+            IsArchived = isArchived;
+        }
+
         // FileName without padding
         public string Name { get; }
 
@@ -20,5 +27,7 @@ namespace Fenlario.NET.Sdk.Files
 
         // The 16 byte MD5 checksum of the file in an array of bytes
         public byte[] Md5Checksum { get; }
+
+        public bool IsArchived { get; }
     }
 }

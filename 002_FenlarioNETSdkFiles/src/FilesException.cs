@@ -3,6 +3,9 @@ using Fenlario.NET.Sdk.ToolsAndHelpers;
 
 namespace Fenlario.NET.Sdk.Files
 {
+    /// <summary>
+    /// Thrown for file-name, transfer and checksum failures in this module.
+    /// </summary>
     [Serializable]
     public class FilesException : FenlarioException
     {

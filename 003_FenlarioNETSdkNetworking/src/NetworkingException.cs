@@ -14,6 +14,9 @@ namespace Fenlario.NET.Sdk.Networking {
         public ErrorType Type { get; }
 
 
+        internal NetworkingException(string message) : this(message, ErrorType.Other) { }
+
+
         /// <summary>
         /// Type is stored both here and in the base, so callers can read it without casting.
         /// </summary>
