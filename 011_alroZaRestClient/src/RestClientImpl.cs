@@ -1,5 +1,6 @@
 using System.Net.Http;
 using alroZa.RestClient.Authentication;
+using alroZa.RestClient.ClientGenerator;
 using alroZa.RestClient.Health;
 using alroZa.RestClient.MessageHandler;
 using alroZa.RestClient.Settings;
@@ -12,7 +13,7 @@ namespace alroZa.RestClient;
 /// Routes every public send path through one pipeline: build the URI, serialize JSON, prepare
 /// headers, send, then verify the response.
 /// </summary>
-internal class RestClientImpl : IRestClient, IHealthRestClient, IRestClientHttpRequestMessageSender
+internal class RestClientImpl : IRestClient, IHealthRestClient, IRestClientHttpRequestMessageSender, IGeneratedRestClientMessageSender
 {
     private readonly IRestClientSettings _restClientSettings;
     private readonly IRestServiceProvider _restServiceProvider;

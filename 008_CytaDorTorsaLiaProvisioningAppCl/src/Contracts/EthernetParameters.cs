@@ -1,7 +1,14 @@
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 
+/// <summary>
+///     Ethernet configuration
+/// </summary>
 public record EthernetParameters
 {
+    /// <param name="ipAddress">IP address</param>
+    /// <param name="connected">Ethernet connection state</param>
+    /// <param name="eap">EAP method</param>
+    /// <param name="authenticationMethod">Authentication method</param>
     public EthernetParameters(string ipAddress, bool connected, string eap, string authenticationMethod)
     {
         IpAddress = ipAddress;

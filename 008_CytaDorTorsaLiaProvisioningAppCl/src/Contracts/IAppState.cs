@@ -3,10 +3,8 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models.Enums;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.FirmwareUpdater;
-using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.Messaging;
 using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 using CytaDor.TorsaLia.ProvisioningAppShared.Library.Models;
-using CytaDor.TorsaLia.ProvisioningAppShared.Library.Models.LogicalDeviceStatus;
 
 /// <summary>
 /// Holds the shared state of a provisioning session; the methods are the events that change it.

@@ -18,7 +18,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Logging
         /// Buffer files live under the per-user local application data folder, so each Windows user
         /// keeps a separate log buffer.
         /// </summary>
-        public string LogsFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Fenlario\TorsaLiaProvisioning\Logs");
+        public string LogsFolder => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), @"Fenlario\TorsaLiaProvisioning\Logs");
         //Max Size in Bytes will let through
         private readonly long _limitLogSize = 10485760; // 10 MB
         /// <summary>

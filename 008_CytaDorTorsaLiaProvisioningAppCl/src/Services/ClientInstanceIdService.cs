@@ -18,7 +18,7 @@ public class ClientInstanceIdService : IClientInstanceIdService
     /// Built from CommonApplicationData, so every user on the machine shares this folder; users are
     /// kept apart only by file name.
     /// </summary>
-    public string LogsFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Fenlario\TorsaLiaProvisioning");
+    public string LogsFolder => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), @"Fenlario\TorsaLiaProvisioning");
     private readonly string userNameFallback = "UserNameFallback";
 
     public ClientInstanceIdService(

@@ -47,7 +47,7 @@ internal class GlobalModelService : IGlobalModelService
         }
 
         var response =
-            await _firmwareClient.FirmwareReleasesPublic_PublicFirmwareReleasesAsync(deviceModelId: productId,
+            await _firmwareClient.FirmwareReleasesPublic_PublicFirmwareReleasesAsync(productId: productId,
                 null);
 
         if (!response.Any())

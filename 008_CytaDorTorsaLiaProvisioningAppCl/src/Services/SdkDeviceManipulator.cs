@@ -20,6 +20,7 @@ using Fenlario.NET.Sdk.DeviceModeling;
 using Fenlario.NET.Sdk.Files;
 using Fenlario.NET.Sdk.Networking;
 using Fenlario.NET.Sdk.Networking.Configuration;
+using Fenlario.NET.Sdk.Networking.Configuration.Certificate;
 using Fenlario.NET.Sdk.Networking.Configuration.Ntp;
 using Fenlario.NET.Sdk.Networking.Status;
 using Fenlario.NET.Sdk.Networking.WiFiConnection;
@@ -290,10 +291,10 @@ public sealed class SdkDeviceManipulator : ISdkDeviceManipulator
     {
         INetworkConfiguration networkConfiguration = CreateNetworkConfiguration(serialNumber);
 
-        var server = new NtpServerName(NtpServerType.Custom, ntpServer);
+        var server = new NtpServerName(NtpServerType.NtpServer, ntpServer);
 
-        // Only the first NTP server slot is overwritten, as a custom host name. NTP is enabled
-        // only after the name is stored.
+        // Only the first NTP server slot is overwritten, as a plain NTP server host name. NTP is
+        // enabled only after the name is stored.
         await networkConfiguration.Ntp.Servers[0].Name.Update(server);
 
         await networkConfiguration.Ntp.SetEnabled(true);
@@ -378,13 +379,13 @@ public sealed class SdkDeviceManipulator : ISdkDeviceManipulator
     public async Task ConnectToWiFiWithPasswordOrCredentials(string serialNumber, string networkName, WiFiAccessProtocol protocol, bool isFastTransition, string password,
         string? username = null)
     {
-        // WPA and WEP connect with a password alone. WPA2 and 802.1x WPA2 use username and
-        // password credentials, with a null username sent as empty. Every other protocol throws.
-        if (protocol is WiFiAccessProtocol.IEEE802_11_WPA or WiFiAccessProtocol.IEEE802_11_WEP)
+        // WPA and WPA2 personal connect with a password alone. WPA and WPA2 enterprise use username
+        // and password credentials, with a null username sent as empty. Every other protocol throws.
+        if (protocol is WiFiAccessProtocol.WpaPersonal or WiFiAccessProtocol.Wpa2Personal)
         {
             await ConnectToWiFiWithPassword(serialNumber, networkName, protocol, isFastTransition, password);
         }
-        else if (protocol is WiFiAccessProtocol.IEEE802_1x_WPA2 or WiFiAccessProtocol.IEEE802_11_WPA2)
+        else if (protocol is WiFiAccessProtocol.WpaEnterprise or WiFiAccessProtocol.Wpa2Enterprise)
         {
             await ConnectToWiFiWithCredentials(serialNumber, networkName, protocol, isFastTransition, username ?? string.Empty, password);
         }
@@ -398,7 +399,7 @@ public sealed class SdkDeviceManipulator : ISdkDeviceManipulator
     {
         INetworkConfiguration networkConfiguration = CreateNetworkConfiguration(serialNumber);
 
-        CertificateSigningRequest signingRequest = await networkConfiguration.NetworkClientIdentityInstaller.ApplyForCertificate();
+        ICertificateApplication signingRequest = await networkConfiguration.NetworkClientIdentityInstaller.ApplyForCertificate();
 
         return signingRequest.SigningRequest;
     }
@@ -408,7 +409,7 @@ public sealed class SdkDeviceManipulator : ISdkDeviceManipulator
         INetworkConfiguration networkConfiguration = CreateNetworkConfiguration(serialNumber);
 
         // A new signing request is created, and the certificate is installed through it.
-        CertificateSigningRequest signingRequest = await networkConfiguration.NetworkClientIdentityInstaller.ApplyForCertificate();
+        ICertificateApplication signingRequest = await networkConfiguration.NetworkClientIdentityInstaller.ApplyForCertificate();
 
         await signingRequest.InstallCertificate(certificate, true);
     }

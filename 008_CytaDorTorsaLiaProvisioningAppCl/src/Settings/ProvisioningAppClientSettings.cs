@@ -64,7 +64,7 @@ public class ProvisioningAppClientSettings : IProvisioningAppClientSettings
     /// Analytics is off when the measurement id or secret is blank, even if the Disabled flag is
     /// false.
     /// </summary>
-    public bool GoogleAnalyticsDisabled => string.IsNullOrWhiteSpace(GoogleAnalyticsMeasurementId) || string.IsNullOrWhiteSpace(GoogleAnalyticsSecret) || _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.GoogleAnalytics.Disabled");
+    public bool GoogleAnalyticsDisabled => string.IsNullOrWhiteSpace(GoogleAnalyticsMeasurementId) || string.IsNullOrWhiteSpace(GoogleAnalyticsSecret) || _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.GoogleAnalytics.Disabled", false);
 
     public string? GoogleAnalyticsMeasurementId => _settings.GetOptionalSetting("TorsaLia.ProvisioningApp.GoogleAnalytics.MeasurementId");
 
@@ -88,23 +88,23 @@ public class ProvisioningAppClientSettings : IProvisioningAppClientSettings
 
     public string SdkConfigPartnerKey => _settings.GetSetting("SdkConfig.PartnerKey");
 
-    public bool SkipAppVersionCheck => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.Tests.SkipAppVersionCheck");
+    public bool SkipAppVersionCheck => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.Tests.SkipAppVersionCheck", false);
 
-    public bool SkipFirmwareVersionCheck => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipFirmwareVersionCheck");
+    public bool SkipFirmwareVersionCheck => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipFirmwareVersionCheck", false);
 
-    public bool SkipFenlarioConfigurationDeleteStep => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipFenlarioConfigurationDeleteStep");
+    public bool SkipFenlarioConfigurationDeleteStep => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipFenlarioConfigurationDeleteStep", false);
 
     /// <summary>
     /// The key is spelled "SkpNtpServerCheck". A setting named "SkipNtpServerCheck" is not read
     /// here.
     /// </summary>
-    public bool SkipNtpServerCheck => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkpNtpServerCheck");
+    public bool SkipNtpServerCheck => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkpNtpServerCheck", false);
 
-    public bool SkipSingleInstanceCheck => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipSingleInstanceCheck");
+    public bool SkipSingleInstanceCheck => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipSingleInstanceCheck", false);
 
-    public bool SkipSplashScreenAnimation => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipSplashScreenAnimation");
+    public bool SkipSplashScreenAnimation => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipSplashScreenAnimation", false);
 
-    public bool SkipWifiConfiguration => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipWifiConfiguration");
+    public bool SkipWifiConfiguration => _settings.GetOptionalBoolSetting("TorsaLia.ProvisioningApp.SkipWifiConfiguration", false);
 
     public int? WindowPositionLeft => _settings.GetOptionalIntSetting("TorsaLia.ProvisioningApp.Tests.WindowPosition.Left");
 

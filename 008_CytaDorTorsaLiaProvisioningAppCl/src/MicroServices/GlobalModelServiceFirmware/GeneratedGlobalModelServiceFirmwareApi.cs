@@ -18,52 +18,6 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.GlobalMod
         /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
         System.Threading.Tasks.Task<System.Collections.Generic.ICollection<PublicFirmwareReleaseResponse>> FirmwareRelease_PublicFirmwareReleasesAsync(int productId, System.Threading.CancellationToken cancellationToken);
 
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleaseCrud_DownloadFirmwareReleaseObsoleteAsync(int productId, string firmwareVersion);
-
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleaseCrud_DownloadFirmwareReleaseObsoleteAsync(int productId, string firmwareVersion, System.Threading.CancellationToken cancellationToken);
-
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleaseCrud_DownloadFirmwareReleaseObsolete2Async(int productId, string firmwareVersion);
-
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleaseCrud_DownloadFirmwareReleaseObsolete2Async(int productId, string firmwareVersion, System.Threading.CancellationToken cancellationToken);
-
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleaseCrud_DownloadFirmwareReleaseAsync(int productId, string firmwareVersion);
-
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleaseCrud_DownloadFirmwareReleaseAsync(int productId, string firmwareVersion, System.Threading.CancellationToken cancellationToken);
-
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleaseCrud_DownloadFirmwareRelease2Async(int productId, string firmwareVersion);
-
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleaseCrud_DownloadFirmwareRelease2Async(int productId, string firmwareVersion, System.Threading.CancellationToken cancellationToken);
-
-        /// <summary>
-        /// Download specific firmware release
-        /// </summary>
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleasesPublic_DownloadFirmwareReleaseAsync(int productId, string firmwareVersion, int? vendorId);
-
-        /// <summary>
-        /// Download specific firmware release
-        /// </summary>
-        /// <returns>OK</returns>
-        /// <exception cref="Newtonsoft.Json.JsonException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FileResponse> FirmwareReleasesPublic_DownloadFirmwareReleaseAsync(int productId, string firmwareVersion, int? vendorId, System.Threading.CancellationToken cancellationToken);
-
         /// <summary>
         /// Get all public firmware releases
         /// </summary>

@@ -1,5 +1,9 @@
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.GlobalModelServiceFirmware
 {
+    // The schema's twins of OperatingSystem2 and TransportType2, with the same members.
+    using OperatingSystem = OperatingSystem2;
+    using TransportType = TransportType2;
+
     [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.0.8.0 (NJsonSchema v11.0.1.0 (Newtonsoft.Json v13.0.0.0))")]
     public class PublicPreloadCount
     {

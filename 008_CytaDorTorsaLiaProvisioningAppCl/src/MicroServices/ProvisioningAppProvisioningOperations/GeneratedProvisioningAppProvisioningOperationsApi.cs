@@ -211,6 +211,39 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.Provision
 
     }
 
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.0.8.0 (NJsonSchema v11.0.1.0 (Newtonsoft.Json v13.0.0.0))")]
+    public enum RoomType
+    {
+
+        [System.Runtime.Serialization.EnumMember(Value = @"BYOD")]
+        BYOD = 0,
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.0.8.0 (NJsonSchema v11.0.1.0 (Newtonsoft.Json v13.0.0.0))")]
+    public enum MinimumLogLevel
+    {
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Verbose")]
+        Verbose = 0,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Debug")]
+        Debug = 1,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Information")]
+        Information = 2,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Warning")]
+        Warning = 3,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Error")]
+        Error = 4,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Fatal")]
+        Fatal = 5,
+
+    }
+
 }
 
 #pragma warning restore  1591

@@ -37,7 +37,7 @@ public sealed class FirmwareDownloader : IFirmwareDownloader
             : await _globalModelService.GetFirmwareInformation(deviceProductId);
         
         var subPath = $"Fenlario\\ProvisioningAppClient\\{deviceProductId}";
-        var downloadDirectory = _fileSystemWrapper.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), subPath));
+        var downloadDirectory = _fileSystemWrapper.CreateDirectory(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), subPath));
 
         var localFile = FindLocalFile(latestVersion, downloadDirectory);
 

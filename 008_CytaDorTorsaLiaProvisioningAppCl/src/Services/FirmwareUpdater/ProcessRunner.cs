@@ -81,7 +81,7 @@ internal sealed class ProcessRunner
         var outputData = await _outputTcs.Task.ConfigureAwait(false);
 
         TrySetResult(new OutputWithExitCode(
-            string.Join(Environment.NewLine, outputData),
+            string.Join(System.Environment.NewLine, outputData),
             _process.ExitCode));
     }
 
