@@ -9,18 +9,18 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Converters
     {
         public object Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
         {
-            // The resource key embeds the enum name, e.g. ErrorCode_InvalidSeat_Error_Label; a
-            // missing entry falls back to an empty template.
+            // The resource key embeds the enum name, e.g. ErrorCode_MeetingRoomNameTooLong_Error_Label;
+            // a missing entry falls back to an empty template.
             var errorTemplate = Resources.ResourceManager.GetString($"ErrorCode_{value}_Error_Label", CultureInfo.CurrentCulture) ?? string.Empty;
 
-            // Only the three listed codes produce text; any other code or non-ErrorCodes value
-            // shows nothing. InvalidSeat fills placeholder 0 of its template with 56.
+            // Only the two listed codes produce text; any other code or non-ErrorCodes value shows
+            // nothing. MeetingRoomNameTooLong fills placeholder 0 of its template with 56, the
+            // longest room name CreateMeetingRoomViewModel accepts.
             return value is ErrorCodes errorCodes
                  ? errorCodes switch
                  {
-                     ErrorCodes.TeamsTokenProvisioningFailed => errorTemplate,
-                     ErrorCodes.InvalidSeat => string.Format(culture, errorTemplate, 56),
-                     ErrorCodes.TeamsMeetingRoomDeviceRegistrationFailed => errorTemplate,
+                     ErrorCodes.MeetingRoomNameExists => errorTemplate,
+                     ErrorCodes.MeetingRoomNameTooLong => string.Format(culture, errorTemplate, 56),
                      _ => string.Empty
                  }
                  : string.Empty;

@@ -43,10 +43,10 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Converters
             return accessProtocol switch
             {
                 WiFiAccessProtocol.None => Resources.App_WiFiSecurity_None,
-                WiFiAccessProtocol.WPA_Personal => Resources.App_WiFiSecurity_WpaPersonal,
-                WiFiAccessProtocol.WPA_Enterprise => Resources.App_WiFiSecurity_WpaEnterprise,
-                WiFiAccessProtocol.WPA2_Personal => Resources.App_WiFiSecurity_Wpa2Personal,
-                WiFiAccessProtocol.WPA2_Enterprise => Resources.App_WiFiSecurity_Wpa2Enterprise,
+                WiFiAccessProtocol.WpaPersonal => Resources.App_WiFiSecurity_WpaPersonal,
+                WiFiAccessProtocol.WpaEnterprise => Resources.App_WiFiSecurity_WpaEnterprise,
+                WiFiAccessProtocol.Wpa2Personal => Resources.App_WiFiSecurity_Wpa2Personal,
+                WiFiAccessProtocol.Wpa2Enterprise => Resources.App_WiFiSecurity_Wpa2Enterprise,
                 _ => string.Empty
             };
         }
@@ -59,8 +59,8 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Converters
             return frequencyBand switch
             {
                 WiFiFrequencyBand.Unknown => Resources.App_WiFiFrequencyBand_Unknown,
-                WiFiFrequencyBand.Freq2400 => Resources.App_WiFiFrequencyBand_Freq24Ghz,
-                WiFiFrequencyBand.Freq5000 => Resources.App_WiFiFrequencyBand_Freq5Ghz,
+                WiFiFrequencyBand.Freq24Ghz => Resources.App_WiFiFrequencyBand_Freq24Ghz,
+                WiFiFrequencyBand.Freq5Ghz => Resources.App_WiFiFrequencyBand_Freq5Ghz,
                 _ => string.Empty
             };
         }

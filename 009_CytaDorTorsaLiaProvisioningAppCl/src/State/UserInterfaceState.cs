@@ -361,9 +361,9 @@ public partial class UserInterfaceState : ObservableRecipient,
 
         AuthenticationQuestionAnswered = false;
 
-        // PEAP is passed back so the Connect ethernet page reselects the method that led to the
-        // credentials page.
-        KeyValuePair<string, EapMethod> restoreEapMethodTransientData = new("restoreSelectedEapMethod", EapMethod.PEAP);
+        // Credentials is passed back so the Connect ethernet page reselects the method that led to
+        // the credentials page.
+        KeyValuePair<string, EapMethod> restoreEapMethodTransientData = new("restoreSelectedEapMethod", EapMethod.Credentials);
 
         _navigationService.NavigateTo(typeof(ConnectEthernetViewModel)
                                           .FullName,
@@ -446,9 +446,9 @@ public partial class UserInterfaceState : ObservableRecipient,
 
         _log.Information("Application switching to Connect Ethernet page");
 
-        // TLS is passed back because the certificate pages are reached only by choosing
+        // Certificates is passed back because the certificate pages are reached only by choosing
         // certificates as the EAP method.
-        KeyValuePair<string, EapMethod> restoreEapMethodTransientData = new("restoreSelectedEapMethod", EapMethod.TLS);
+        KeyValuePair<string, EapMethod> restoreEapMethodTransientData = new("restoreSelectedEapMethod", EapMethod.Certificates);
 
         _navigationService.NavigateTo(typeof(ConnectEthernetViewModel)
                                           .FullName,

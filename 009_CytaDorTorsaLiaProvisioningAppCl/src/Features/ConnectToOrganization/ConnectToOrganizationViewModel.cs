@@ -188,19 +188,19 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
                 {
                     State = ConnectToOrganizationViewState.InvalidCode;
                     // The service's error code is matched to ErrorCodes through its string form. A
-                    // value that does not parse becomes Error_Unknown.
+                    // value that does not parse becomes UnknownError.
                     ErrorCode = Enum.TryParse(createTokenResponse.ErrorCode.ToString(), out ErrorCodes parsedErrorCode)
                         ? parsedErrorCode
-                        : ErrorCodes.Error_Unknown;
-                    if (ErrorCode == ErrorCodes.Error_Code_Expired)
+                        : ErrorCodes.UnknownError;
+                    if (ErrorCode == ErrorCodes.ProvisioningCodeExpired)
                     {
                         TaskHelper.RunAndForget(_provisioningGoogleAnalyticsFacade.TrackProvisioningCodeExpiredEvent);
                     }
-                    else if (ErrorCode == ErrorCodes.Error_Code_Invalid)
+                    else if (ErrorCode == ErrorCodes.ProvisioningCodeInvalid)
                     {
                         TaskHelper.RunAndForget(_provisioningGoogleAnalyticsFacade.TrackProvisioningCodeInvalidEvent);
                     }
-                    else if (ErrorCode == ErrorCodes.Error_Device_Limit_Reached_For_Organization)
+                    else if (ErrorCode == ErrorCodes.OrganizationReachedDeviceLimit)
                     {
                         // The device-limit event needs the tenant. If it is missing, the throw is
                         // caught below and shown as a network error.
@@ -303,13 +303,13 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
             IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> errorsForView = GetErrors(nameof(Code));
             if (!IsCodeValid)
             {
-                // A regex failure (a character outside A-Z and 0-9, including lowercase) shows an
-                // invalid-format error. A length-only failure means the user is still typing, so
-                // the screen returns to EnterCode with no error.
+                // A regex failure (a character outside A-Z and 0-9, including lowercase) shows the
+                // invalid-code error. A length-only failure means the user is still typing, so the
+                // screen returns to EnterCode with no error.
                 if (errorsForView.Any(e => e.ErrorMessage == InvalidProvisioningCodeErrorMessage))
                 {
                     State = ConnectToOrganizationViewState.InvalidCode;
-                    ErrorCode = ErrorCodes.Error_Code_Invalid_Format;
+                    ErrorCode = ErrorCodes.ProvisioningCodeInvalid;
                 }
                 else
                 {

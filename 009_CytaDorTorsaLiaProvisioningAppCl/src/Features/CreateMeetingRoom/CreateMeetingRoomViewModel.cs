@@ -77,7 +77,7 @@ public partial class CreateMeetingRoomViewModel : ObservableRecipient, ILastVisi
    public void HandleError(ErrorDetails errorDetails)
    {
       ArgumentNullException.ThrowIfNull(errorDetails, "errorDetails");
-      if (errorDetails.ErrorCode == ErrorCodes.ValidateRoomNameGenericError)
+      if (errorDetails.ErrorCode == (int)ErrorCodes.UnknownError)
       {
          if (State == CreateMeetingRoomViewState.ValidateName && RoomName != null)
          {
@@ -192,7 +192,7 @@ public partial class CreateMeetingRoomViewModel : ObservableRecipient, ILastVisi
          State = CreateMeetingRoomViewState.ValidateName;
          if (!IsRoomNameLengthValid(roomName))
          {
-            ErrorCode = ErrorCodes.ValidateRoomNameMaxLengthError;
+            ErrorCode = ErrorCodes.MeetingRoomNameTooLong;
             State = CreateMeetingRoomViewState.InvalidName;
             TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackRoomNameEvent("fail"));
             return;
@@ -204,8 +204,8 @@ public partial class CreateMeetingRoomViewModel : ObservableRecipient, ILastVisi
          {
             State = CreateMeetingRoomViewState.InvalidName;
             // The service error is mapped by enum member name; any name with no matching
-            // ErrorCodes member falls back to the generic provisioning web error.
-            ErrorCode = ((!Enum.TryParse<ErrorCodes>(response.Error.ToString(), out var result)) ? ErrorCodes.ValidateRoomNameProvisioningWebError : result);
+            // ErrorCodes member falls back to the unknown error.
+            ErrorCode = ((!Enum.TryParse<ErrorCodes>(response.Error.ToString(), out var result)) ? ErrorCodes.UnknownError : result);
             TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackRoomNameEvent("fail"));
          }
          else
@@ -221,7 +221,7 @@ public partial class CreateMeetingRoomViewModel : ObservableRecipient, ILastVisi
       {
          _log.Error(ex, "Exception thrown when validation meeting room name {0}", RoomName);
          TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackRoomNameEvent("fail"));
-         ErrorDetails error = new ErrorDetails(ErrorCodes.ValidateRoomNameGenericError, Resources.CreateMeetingRoomPage_Header, Resources.Errors_UnknownError_Copy, Resources.Errors_UnknownError_Action);
+         ErrorDetails error = new ErrorDetails((int)ErrorCodes.UnknownError, Resources.CreateMeetingRoomPage_Header, Resources.Errors_UnknownError_Copy, Resources.Errors_UnknownError_Action);
          _uiState.ShowError(error, new RelayCommand<ErrorDetails>(HandleError), Resources.Errors_DefaultErrorHandlingCommand_Label);
       }
    }

@@ -6,7 +6,6 @@ using alroZa.Core.Exceptions;
 using alroZa.Core.Logging;
 using CytaDor.TorsaLia.ProvisioningAppClient.Contracts.State;
 using CytaDor.TorsaLia.ProvisioningAppClient.Contracts.ViewModels;
-using CytaDor.TorsaLia.ProvisioningAppClient.Features.EnrollDeviceError;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Extensions;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;

@@ -6,7 +6,6 @@ using alroZa.Core.Logging;
 using CytaDor.TorsaLia.ProvisioningAppClient.Contracts.State;
 using CytaDor.TorsaLia.ProvisioningAppClient.Contracts.ViewModels;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models;
-using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models.FWU;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Extensions;

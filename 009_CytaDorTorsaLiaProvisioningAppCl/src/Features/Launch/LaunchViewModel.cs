@@ -124,7 +124,7 @@ public partial class LaunchViewModel : ObservableObject
 
         // Checked after tracking, so an empty link is still counted as an upgrade attempt before
         // failing.
-        Arg.NotNullOrEmpty(downloadLink);
+        Arg.NotNullOrEmpty(downloadLink, nameof(downloadLink));
         await _applicationUpdaterService.PerformUpdate(downloadLink);
     }
 

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
-using CytaDor.TorsaLia.ProvisioningAppClient.Library.Controls;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone;
 /// <summary>

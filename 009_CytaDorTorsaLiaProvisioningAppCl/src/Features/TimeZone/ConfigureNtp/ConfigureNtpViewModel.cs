@@ -12,7 +12,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Settings;
 using Microsoft.Extensions.Logging;
 using System.Windows;
 using System.Text.RegularExpressions;
-using static CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.ProvisioningAppProvisioningOperations;
+using CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.ProvisioningAppProvisioningOperations;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 
@@ -161,7 +161,7 @@ public partial class ConfigureNtpViewModel : ObservableRecipient, ILastVisitedPa
 
         if (!IsNtpServerUriValid(ntpServerUri))
         {
-            ErrorCode = ErrorCodes.InvalidServerUrl;
+            ErrorCode = ErrorCodes.UnknownError;
             State = ConfigureNtpViewState.InvalidNtpServer;
             return;
         }

@@ -220,7 +220,7 @@ public partial class ConfigureEthernetViewModel : ObservableRecipient, IRecipien
 
             _log.Information("Set state to ConnectionSuccessful");
             State = ConfigureEthernetViewState.ConnectionSuccessful;
-            TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackEthernetConfigurationEvent("success", NetworkLoginType.EthernetLogin));
+            TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackEthernetConfigurationEvent("success", NetworkLoginType.Password));
         }
         else if (IsSubmitButtonEnabled && !NextClickedCommand.IsRunning)
         {

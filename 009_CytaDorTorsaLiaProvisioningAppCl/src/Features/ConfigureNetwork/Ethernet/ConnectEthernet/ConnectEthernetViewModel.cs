@@ -38,6 +38,11 @@ public partial class
     [ObservableProperty] private ConnectEthernetViewState _viewState;
 
     /// <summary>
+    /// Next does nothing until a method is selected.
+    /// </summary>
+    public bool IsNextButtonEnabled => SelectedEapMethod is not null;
+
+    /// <summary>
     /// The selected method is what gets saved and handed back when this page is restored.
     /// </summary>
     public object? TransientData => SelectedEapMethod;
@@ -139,14 +144,14 @@ public partial class
                     _provisioningGoogleAnalyticsFacade.TrackEthernetConfigurationEvent("start", NetworkLoginType.None));
                 HandleNoAuthentication();
                 break;
-            case EapMethod.PwdOrMd5:
+            case EapMethod.Credentials:
                 TaskHelper.RunAndForget(() =>
-                    _provisioningGoogleAnalyticsFacade.TrackEthernetConfigurationEvent("start", NetworkLoginType.UsernamePassword));
+                    _provisioningGoogleAnalyticsFacade.TrackEthernetConfigurationEvent("start", NetworkLoginType.Password));
                 _uiState.CredentialsSelectedAsEapMethod();
                 break;
             case EapMethod.Certificates:
                 TaskHelper.RunAndForget(() =>
-                    _provisioningGoogleAnalyticsFacade.TrackEthernetConfigurationEvent("start", NetworkLoginType.Certificates));
+                    _provisioningGoogleAnalyticsFacade.TrackEthernetConfigurationEvent("start", NetworkLoginType.Certificate));
                 _uiState.CertificatesSelectedAsEapMethod();
                 break;
             

@@ -1,13 +1,9 @@
 using System.Windows.Controls;
 using CytaDor.TorsaLia.ProvisioningAppClient.Controls;
-using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Constants;
-using CytaDor.TorsaLia.ProvisioningAppShared.Library.Helpers;
 using Fenlario.NET.Sdk.Networking.Status;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Media3D;
-using CytaDor.TorsaLia.ProvisioningAppClient.Library.Helpers.Interfaces;
 using CytaDor.TorsaLia.ProvisioningAppClient.Strings;
-using Issues = CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Constants.Issues;
 using System.Windows;
 using CytaDor.TorsaLia.ProvisioningAppClient.Extensions;
 

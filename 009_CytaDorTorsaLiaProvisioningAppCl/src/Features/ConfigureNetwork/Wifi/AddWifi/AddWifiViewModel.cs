@@ -176,41 +176,41 @@ public partial class AddWifiViewModel : ObservableRecipient, IRecipient<NetworkC
             // message arrives in time.
             await TimeoutFallbackWhenNetworkEventNotSet(token);
         }
-        catch (WiFiConnectException e) when (e.Reason == WiFiConnectExceptionReason.NO_NETWORK)
+        catch (WiFiConnectException e) when (e.Reason == WiFiConnectExceptionReason.WrongNameOrProtocol)
         {
-            HandleConnectionError(AddWifiViewState.GeneralError, Resources.App_WifiConnection_InvalidNetworkNameOrProtocolOrFastTransition_Error_Label, WifiErrorType.NO_NETWORK_INVALID_SSID_INVALID_PROCESS_CONMGR, e);
+            HandleConnectionError(AddWifiViewState.GeneralError, Resources.App_WifiConnection_InvalidNetworkNameOrProtocolOrFastTransition_Error_Label, WifiErrorType.InvalidNetworkNameOrProtocolOrFastTransition, e);
         }
-        catch (WiFiConnectException e) when (e.Reason == WiFiConnectExceptionReason.INCORRECT_PASSWORD)
+        catch (WiFiConnectException e) when (e.Reason == WiFiConnectExceptionReason.WrongPassword)
         {
-            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPassword_Error, WifiErrorType.INCORRECT_PASSWORD, e);
+            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPassword_Error, WifiErrorType.InvalidPassword, e);
         }
-        catch (WiFiConnectException e) when (e.Reason == WiFiConnectExceptionReason.INVALID_SSID_OR_CREDENTIALS)
+        catch (WiFiConnectException e) when (e.Reason == WiFiConnectExceptionReason.EapFailure)
         {
-            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPassword_Error, WifiErrorType.INVALID_SSID_OR_CREDENTIALS, e);
+            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPassword_Error, WifiErrorType.EapFailure, e);
         }
-        catch (WiFiConnectException e) when (e.Reason == WiFiConnectExceptionReason.NO_DEVICE_FOUND)
+        catch (WiFiConnectException e) when (e.Reason == WiFiConnectExceptionReason.InvalidDeviceConfig)
         {
-            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidDeviceConfig_Error_Label, WifiErrorType.NO_DEVICE_FOUND, e);
+            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidDeviceConfig_Error_Label, WifiErrorType.InvalidDeviceConfig, e);
         }
         catch (WiFiConnectException e)
         {
-            HandleConnectionError(AddWifiViewState.GeneralError, Resources.Errors_UnknownError_Header, WifiErrorType.UNKNOWN_ERROR, e);
+            HandleConnectionError(AddWifiViewState.GeneralError, Resources.Errors_UnknownError_Header, WifiErrorType.Unknown, e);
         }
-        catch (InvalidWiFiParametersException e) when (e.Reason == InvalidWiFiParametersReason.INVALID_PASSWORD_LENGTH)
+        catch (InvalidWiFiParametersException e) when (e.Reason == InvalidWiFiParametersReason.InvalidPasswordLength)
         {
-            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPasswordLength_Error, WifiErrorType.UNSUPPORTED_PASSWORD_LENGTH, e);
+            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPasswordLength_Error, WifiErrorType.InvalidPasswordLength, e);
         }
-        catch (InvalidWiFiParametersException e) when (e.Reason == InvalidWiFiParametersReason.INVALID_SSID_LENGTH)
+        catch (InvalidWiFiParametersException e) when (e.Reason == InvalidWiFiParametersReason.InvalidNetworkNameLength)
         {
-            HandleConnectionError(AddWifiViewState.NetworkNameError, Resources.App_WifiConnection_InvalidNetworkNameLength_Error, WifiErrorType.INVALID_SSID_LENGTH, e);
+            HandleConnectionError(AddWifiViewState.NetworkNameError, Resources.App_WifiConnection_InvalidNetworkNameLength_Error, WifiErrorType.InvalidNetworkNameLength, e);
         }
-        catch (InvalidWiFiParametersException e) when (e.Reason == InvalidWiFiParametersReason.MISSING_PASSWORD)
+        catch (InvalidWiFiParametersException e) when (e.Reason == InvalidWiFiParametersReason.PasswordNeeded)
         {
-            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_PasswordRequired_Error_Label, WifiErrorType.PASSWORD_REQUIRED, e);
+            HandleConnectionError(AddWifiViewState.PasswordError, Resources.App_WifiConnection_PasswordRequired_Error_Label, WifiErrorType.PasswordRequired, e);
         }
         catch (Exception e)
         {
-            HandleConnectionError(AddWifiViewState.GeneralError, Resources.Errors_UnknownError_Header, WifiErrorType.UNKNOWN_ERROR, e);
+            HandleConnectionError(AddWifiViewState.GeneralError, Resources.Errors_UnknownError_Header, WifiErrorType.Unknown, e);
         }
     }
 
@@ -218,7 +218,7 @@ public partial class AddWifiViewModel : ObservableRecipient, IRecipient<NetworkC
     {
         // Analytics runs fire-and-forget so tracking never delays showing the error.
         TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectExceptionEvent(googleAnalyticsWifiErrorType.ToString(), "Add Wifi network",
-            NetworkLoginType.WPA_OR_WPA2_PERSONAL, SelectedProtocol?.ToString()));
+            NetworkLoginType.Password, SelectedProtocol?.ToString()));
         _log.Error(ex, "Failed to connect to WiFi network");
         ErrorMessage = errorMessage;
         ViewState = newViewState;
@@ -235,7 +235,7 @@ public partial class AddWifiViewModel : ObservableRecipient, IRecipient<NetworkC
     {
         if (device.IpAddress != "0.0.0.0" && device.Connected && ViewState == AddWifiViewState.WaitingForNetworkConnection)
         {
-            TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectedEvent("Add Wifi network", NetworkLoginType.WPA_OR_WPA2_PERSONAL, SelectedProtocol?.ToString()));
+            TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectedEvent("Add Wifi network", NetworkLoginType.Password, SelectedProtocol?.ToString()));
             _log.Information("[AddWifiViewModel] Set state to Success {@Data}", new { IpAddress = device.IpAddress, ConnectedToWifi = device.Connected });
             
             ScrollToTop();
@@ -286,9 +286,9 @@ public partial class AddWifiViewModel : ObservableRecipient, IRecipient<NetworkC
         if (ViewState == AddWifiViewState.WaitingForNetworkConnection)
         {
             TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectExceptionEvent(
-                WifiErrorType.NETWORK_CONNECTION_TIMEOUT_EXCEPTION.ToString(),
+                WifiErrorType.WaitingForNetworkConnection.ToString(),
                 "Add Wifi network",
-                NetworkLoginType.WPA_OR_WPA2_PERSONAL,
+                NetworkLoginType.Password,
                 SelectedProtocol?.ToString()));
             // Because the view is still waiting, this check resets it to Default, which ends the
             // wait before the cancel below runs.

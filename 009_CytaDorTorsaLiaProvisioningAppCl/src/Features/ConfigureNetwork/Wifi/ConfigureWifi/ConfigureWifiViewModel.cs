@@ -47,10 +47,11 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
     private string _errorMessage = string.Empty;
 
     /// <summary>
+    /// Enterprise protocols connect with username and password, personal ones with a password only.
     /// Must match the enterprise check in SubmitButtonEnabledCheck, so the username field shows
     /// exactly when a username is required to submit.
     /// </summary>
-    public bool IsUsernameVisible => _wifiConnectionProtocol?.AccessProtocol is WiFiAccessProtocol.Eap or WiFiAccessProtocol.Wpa3_Enterprise;
+    public bool IsUsernameVisible => _wifiConnectionProtocol?.AccessProtocol is WiFiAccessProtocol.WpaEnterprise or WiFiAccessProtocol.Wpa2Enterprise;
 
     public ConfigureWifiViewModel(
         IUserInterfaceState uiState,
@@ -160,23 +161,23 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
             // throws TaskCanceledException, which ends in the generic catch as an unknown error.
             await TimeoutFallbackWhenNetworkEventNotSet(token);
         }
-        catch (WiFiConnectException ex) when (ex.Reason == WiFiConnectExceptionReason.InvalidNetworkNameOrProtocolOrFastTransition)
+        catch (WiFiConnectException ex) when (ex.Reason == WiFiConnectExceptionReason.WrongNameOrProtocol)
         {
             HandleConnectionError(ConfigureWifiViewState.GeneralError, Resources.App_WifiConnection_InvalidNetworkNameOrProtocolOrFastTransition_Error_Label, WifiErrorType.InvalidNetworkNameOrProtocolOrFastTransition, ex);
         }
-        catch (WiFiConnectException ex) when (ex.Reason == WiFiConnectExceptionReason.InvalidPassword)
+        catch (WiFiConnectException ex) when (ex.Reason == WiFiConnectExceptionReason.WrongPassword)
         {
             HandleConnectionError(ConfigureWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPassword_Error, WifiErrorType.InvalidPassword, ex);
         }
-        catch (WiFiConnectException ex) when (ex.Reason == WiFiConnectExceptionReason.InvalidPassword8021x)
+        catch (WiFiConnectException ex) when (ex.Reason == WiFiConnectExceptionReason.EapFailure)
         {
             // Shown the same message as a plain wrong password but tracked as a distinct analytics
             // type.
-            HandleConnectionError(ConfigureWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPassword_Error, WifiErrorType.Invalid8021XPassword, ex);
+            HandleConnectionError(ConfigureWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidPassword_Error, WifiErrorType.EapFailure, ex);
         }
-        catch (WiFiConnectException ex) when (ex.Reason == WiFiConnectExceptionReason.InvalidRequestToOpenTheDevice) 
+        catch (WiFiConnectException ex) when (ex.Reason == WiFiConnectExceptionReason.InvalidDeviceConfig) 
         {
-            HandleConnectionError(ConfigureWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidDeviceConfig_Error_Label, WifiErrorType.InvalidDeviceConfiguration, ex);
+            HandleConnectionError(ConfigureWifiViewState.PasswordError, Resources.App_WifiConnection_InvalidDeviceConfig_Error_Label, WifiErrorType.InvalidDeviceConfig, ex);
         }
         catch (WiFiConnectException ex)
         {
@@ -190,9 +191,9 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
         {
             HandleConnectionError(ConfigureWifiViewState.GeneralError, Resources.App_WifiConnection_InvalidNetworkNameLength_Error, WifiErrorType.InvalidNetworkNameLength, ex);
         }
-        catch (InvalidWiFiParametersException ex) when (ex.Reason == InvalidWiFiParametersReason.WifiPasswordRequired)
+        catch (InvalidWiFiParametersException ex) when (ex.Reason == InvalidWiFiParametersReason.PasswordNeeded)
         {
-            HandleConnectionError(ConfigureWifiViewState.PasswordError, Resources.App_WifiConnection_PasswordRequired_Error_Label, WifiErrorType.WifiPasswordRequired, ex);
+            HandleConnectionError(ConfigureWifiViewState.PasswordError, Resources.App_WifiConnection_PasswordRequired_Error_Label, WifiErrorType.PasswordRequired, ex);
         }
         catch (Exception ex)
         {
@@ -204,7 +205,7 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
     {
         // Analytics run fire-and-forget, so a slow or failing tracker never delays the error shown
         // to the user.
-        TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectExceptionEvent(googleAnalyticsWifiErrorType.ToString(), "Wifi selected", NetworkLoginType.Wifi, _wifiConnectionProtocol.AccessProtocol.ToString()));
+        TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectExceptionEvent(googleAnalyticsWifiErrorType.ToString(), "Wifi selected", NetworkLoginType.Password, _wifiConnectionProtocol.AccessProtocol.ToString()));
         _log.Error(ex, "Failed to connect to the selected WiFi network.");
         ErrorMessage = errorMessage;
         ViewState = newViewState;
@@ -217,7 +218,7 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
         {
             TaskHelper.RunAndForget(() =>
                 _provisioningGoogleAnalyticsFacade.TrackWifiConnectedEvent(
-                    "Wifi selected", NetworkLoginType.Wifi,
+                    "Wifi selected", NetworkLoginType.Password,
                     _wifiConnectionProtocol.AccessProtocol.ToString()));
             _log.Information("[ConfigureWifiViewModel] Set state to Success {@Data}", new { device.IpAddress, device.Connected });
             ViewState = ConfigureWifiViewState.Connected;
@@ -228,8 +229,9 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
     private void SubmitButtonEnabledCheck()
     {
         // A whitespace-only password counts as empty. Submitting is possible only from Default.
+        // Enterprise protocols also need a username.
         var isSubmitButtonEnabled = !string.IsNullOrWhiteSpace(Password) && ViewState == ConfigureWifiViewState.Default;
-        if (_wifiConnectionProtocol.AccessProtocol is WiFiAccessProtocol.Eap or WiFiAccessProtocol.Wpa3_Enterprise)
+        if (_wifiConnectionProtocol.AccessProtocol is WiFiAccessProtocol.WpaEnterprise or WiFiAccessProtocol.Wpa2Enterprise)
         {
             isSubmitButtonEnabled &= !string.IsNullOrWhiteSpace(Username);
         }
@@ -245,7 +247,7 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
         // No network connected event arrived in the expected timeout period ⇒ report error.
         if (ViewState == ConfigureWifiViewState.Connecting)
         {
-            TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectExceptionEvent(WifiErrorType.Timeout.ToString(), "Wifi selected", NetworkLoginType.Wifi, _wifiConnectionProtocol.AccessProtocol.ToString()));
+            TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectExceptionEvent(WifiErrorType.WaitingForNetworkConnection.ToString(), "Wifi selected", NetworkLoginType.Password, _wifiConnectionProtocol.AccessProtocol.ToString()));
             ErrorMessage = Resources.Errors_UnknownError_Header;
             ViewState = ConfigureWifiViewState.GeneralError;
             // Cancels this command's own run so that its cancel command returns to its idle state.

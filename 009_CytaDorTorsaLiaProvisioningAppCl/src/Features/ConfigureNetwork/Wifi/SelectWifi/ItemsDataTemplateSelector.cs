@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using LottieSharp.WPF;
+using CytaDor.TorsaLia.ProvisioningAppClient.Helpers;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConfigureNetwork.Wifi.SelectWifi;
 

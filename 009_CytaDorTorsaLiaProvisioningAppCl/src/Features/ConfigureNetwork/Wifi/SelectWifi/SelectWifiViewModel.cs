@@ -47,7 +47,7 @@ public partial class SelectWifiViewModel : ObservableRecipient, IRecipient<Devic
     /// <summary>
     /// 40000 ms, i.e. 40 seconds from the start of a scan until the timeout check.
     /// </summary>
-    private readonly Timer _wifiScanTimer = new(40000);
+    private readonly System.Timers.Timer _wifiScanTimer = new(40000);
 
     [ObservableProperty]
     private SelectWifiViewState _viewState;

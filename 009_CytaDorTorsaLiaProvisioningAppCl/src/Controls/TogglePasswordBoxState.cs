@@ -1,0 +1,7 @@
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Controls;
+
+public enum TogglePasswordBoxState
+{
+    Default,
+    Invalid
+}

@@ -1,0 +1,10 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConfigureNetwork.Certificates.DownloadCertificate;
+
+/// <summary>
+/// Declared so that the page table and the navigation compile; its behaviour is not written yet.
+/// </summary>
+public partial class DownloadCertificateViewModel : ObservableObject
+{
+}

@@ -1,0 +1,7 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+
+using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models;
+
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Messages;
+
+public class DeviceDetachedMessage(ClientDetachedDevice device) : ValueChangedMessage<ClientDetachedDevice>(device);

@@ -1,0 +1,3 @@
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Messages;
+
+public class WifiNetworksUpdatedMessage;

@@ -1,0 +1,1 @@
+[assembly: alroZa.Core.IoC.RegisterAssemblyInIoC]
