@@ -14,8 +14,8 @@ using Microsoft.Extensions.Hosting;
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Services;
 
 /// <summary>
-/// Hosted service that runs activation handlers, then opens the shell window; the SDK service is
-/// disposed when the host begins stopping.
+/// Hosted service that runs activation handlers, starts the SDK service, then opens the shell
+/// window; the SDK service is disposed when the host begins stopping.
 /// </summary>
 [RegisterAsGlobalSingleton]
 internal class ApplicationHostService : IHostedService
@@ -83,6 +83,10 @@ internal class ApplicationHostService : IHostedService
         {
             await handler.HandleAsync();
         }
+
+        // The device SDK starts once, before the shell, so devices already attached are known when
+        // the first page asks.
+        await _sdkService.Initialize();
 
         // Only one shell window may exist; a second one is logged as fatal and not shown.
         if (!Application.Current.Windows.OfType<IShellWindow>().Any())

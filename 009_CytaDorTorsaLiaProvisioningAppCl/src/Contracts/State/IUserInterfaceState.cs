@@ -18,6 +18,8 @@ public interface IUserInterfaceState
 
     bool AuthenticationQuestionAnswered { get; set; }
 
+    void ShellViewInitialized();
+
     void ViewStarted(object viewModel);
 
     void ViewFinished(object viewModel);
@@ -36,6 +38,24 @@ public interface IUserInterfaceState
 
     void NtpAssigned();
 
+    void NtpEdit();
+
+    void TimeConfigurationCompleted();
+
+    void CancelTimeZoneConfiguration(bool isRoomCodeUsed);
+
+    void ClockPageChangeClicked();
+
+    void TimeConfigurationApproved();
+
+    void TimeReconfigurationStarted();
+
+    void EthernetConnectionPicked();
+
+    void WifiConnectionPicked();
+
+    void NetworkConfigurationCanceled();
+
     void EthernetConnectionCanceled();
 
     void EthernetConnectionLost();
@@ -49,6 +69,14 @@ public interface IUserInterfaceState
     void CredentialsSelectedAsEapMethod();
 
     void CertificatesSelectedAsEapMethod();
+
+    void CertificateDownloaded();
+
+    void DownloadCertificateCanceled();
+
+    void CertificateUploaded();
+
+    void UploadCertificateCanceled();
 
     void ConfigureWifi();
 
@@ -64,9 +92,13 @@ public interface IUserInterfaceState
 
     void ProxyConfigurationFinished();
 
+    void ProxyConfigurationCanceled();
+
     void DeviceEnrolled();
 
     void RetryEnrollment();
+
+    void RoomCompleted();
 
     void DeviceSuccessfullyDetachedAfterRoomCompletion(ClientDevice device);
 
