@@ -30,7 +30,7 @@ public class CountingBackgroundService : ShellBackgroundService
 public class ShellHostTests
 {
     [Fact]
-    public async Task HostRunsTheBackgroundServiceAndKeepsItGoingAfterAFailure()
+    public async Task The_host_runs_the_background_service_and_keeps_it_going_after_a_failure()
     {
         using var host = TestHost.Build();
         await host.StartAsync();

@@ -8,7 +8,7 @@ namespace ProvisioningApp.Tests.Seq;
 public class SeqLogTests
 {
     [Fact]
-    public async Task LogEventsReachSeqWithTheScopeProperties()
+    public async Task Log_events_reach_Seq_with_the_scope_properties()
     {
         using var seq = new LoopbackServer();
         using (var host = TestHost.Build(("CytaDor_TorsaLia_Seq_Url", seq.Url.TrimEnd('/'))))
@@ -34,7 +34,7 @@ public class SeqLogTests
     }
 
     [Fact]
-    public void SeqIsLeftOutWithoutUrl()
+    public void Seq_is_left_out_without_url()
     {
         using var host = TestHost.Build();
         var configuration = new LoggerConfiguration();

@@ -6,7 +6,7 @@ namespace ProvisioningApp.Tests.Configuration;
 public class SettingsTests
 {
     [Fact]
-    public void SettingsComeFromAppSettingsAndEnvironmentVariablesWin()
+    public void Settings_come_from_appsettings_and_environment_variables_win()
     {
         using var host = TestHost.Build(("Tests_Overridden", "env"));
         try
@@ -23,7 +23,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void MissingSettingsThrowWhenRequiredAndTakeDefaultsWhenOptional()
+    public void Missing_settings_throw_when_required_and_take_defaults_when_optional()
     {
         using var host = TestHost.Build();
         var settings = host.Get<ISettings>();

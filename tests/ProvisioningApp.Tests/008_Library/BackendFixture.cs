@@ -46,7 +46,12 @@ public sealed class BackendFixture : IAsyncLifetime
     /// Builds the host as the program does; the settings are environment variables while the host
     /// reads its configuration, which it does once.
     /// </summary>
-    public IHost BuildHost(params (string Key, string? Value)[] overrides)
+    public IHost BuildHost(params (string Key, string? Value)[] overrides) => BuildHost(_ => { }, overrides);
+
+    /// <summary>
+    /// The services given are added last, so they replace the stand-ins of the same type.
+    /// </summary>
+    public IHost BuildHost(Action<IServiceCollection> services, params (string Key, string? Value)[] overrides)
     {
         var settings = new Dictionary<string, string?>
         {
@@ -71,7 +76,7 @@ public sealed class BackendFixture : IAsyncLifetime
             }
 
             var host = AlrozaShellHost.CreateBuilder("ProvisioningAppClient")
-                .ConfigureServices(services => services.AddHttpClient().AddSingleton(AppStateStandIn.Create()))
+                .ConfigureServices(collection => services(collection.AddHttpClient().AddSingleton(AppStateStandIn.Create())))
                 .Build();
             host.Services.GetRequiredService<ISettings>().GetOptionalSetting("TorsaLia.ProvisioningApp.Uri");
             return host;

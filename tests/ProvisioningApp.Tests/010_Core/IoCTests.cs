@@ -20,7 +20,7 @@ public interface IHiddenThing;
 public class IoCTests
 {
     [Fact]
-    public void BuiltHostResolvesTheFrameworkServices()
+    public void A_built_host_resolves_the_framework_services()
     {
         using var host = TestHost.Build();
         Assert.NotNull(host.Get<ILog>());
@@ -29,7 +29,7 @@ public class IoCTests
     }
 
     [Fact]
-    public async Task LifetimesFollowTheAttributes()
+    public async Task Lifetimes_follow_the_attributes()
     {
         using var host = TestHost.Build();
         var provider = host.Get<IAlrozaServiceProvider>();

@@ -55,7 +55,7 @@ public class RestClientTests : IDisposable
     [InlineData("Tests.NoAuth", null)]
     [InlineData("Tests.Basic", "Basic dXNlcjpzZWNyZXQ=")]
     [InlineData("Tests.Bearer", "Bearer token-1")]
-    public async Task RequestsCarryTheServiceAuthentication(string service, string? authorization)
+    public async Task Requests_carry_the_service_authentication(string service, string? authorization)
     {
         var item = await _host.Get<IRestClient>().SendAsync<Item>(service, "items/1", HttpMethod.Get);
 
@@ -66,7 +66,7 @@ public class RestClientTests : IDisposable
     }
 
     [Fact]
-    public async Task AFailedCallCarriesStatusAndBody()
+    public async Task A_failed_call_carries_status_and_body()
     {
         var error = await Assert.ThrowsAsync<RestClientHttpRequestException>(() =>
             _host.Get<IRestClient>().SendAsync("Tests.NoAuth", "items/2", HttpMethod.Post, new Item(2, "second")));
@@ -78,7 +78,7 @@ public class RestClientTests : IDisposable
     }
 
     [Fact]
-    public async Task HealthChecksReportConfigurationAndConnection()
+    public async Task Health_checks_report_configuration_and_connection()
     {
         var feedback = new Feedback();
         foreach (var check in _host.Get<IEnumerable<IHealthCheck>>())

@@ -1,0 +1,48 @@
+using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
+using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.FirmwareUpdater;
+using ProvisioningApp.Tests._008_Library;
+using Xunit;
+
+namespace ProvisioningApp.Tests._008_Device;
+
+/// <summary>
+/// The device has firmware 1.0.0; the firmware service's latest for its product is 1.10.0. The update
+/// runs FWU/FenlarioCmdlineFwUpdater.exe (the stand-in) from the current directory, the test output.
+/// </summary>
+public class FirmwareUpdateTests(BackendFixture backend) : DeviceTestsBase(backend)
+{
+    [Theory]
+    [InlineData(null, true)]
+    [InlineData("1.0.0", false)]
+    public async Task An_update_is_required_unless_the_device_has_the_required_firmware(string? pinnedVersion, bool required)
+    {
+        await Start(
+            ("TorsaLia.ProvisioningApp.FirmwareVersion", pinnedVersion),
+            ("TorsaLia.ProvisioningApp.FirmwareUri", pinnedVersion is null ? null : "http://127.0.0.1:9/pinned.zip"),
+            ("TorsaLia.ProvisioningApp.FirmwareChecksum", pinnedVersion is null ? null : "pinned-checksum"));
+
+        Assert.Equal(required, await Get<IFirmwareUpdateService>().IsFirmwareUpdateRequired());
+    }
+
+    [Theory]
+    [InlineData(null, 0, new[] { 0, 25, 50, 75, 100 })]
+    [InlineData("40", 40, new[] { 0, 25, 50 })]
+    public async Task The_update_runs_the_updater_and_reports_its_progress_and_exit_code(string? standInExitCode, int exitCode, int[] progress)
+    {
+        await Start();
+        Environment.SetEnvironmentVariable("FWU_STANDIN_EXIT_CODE", standInExitCode);
+        try
+        {
+            await Get<IFirmwareUpdateService>().Initialize();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("FWU_STANDIN_EXIT_CODE", null);
+        }
+
+        Assert.Equal(new Version(1, 10, 0), State.FirstArguments("UpdateClientDeviceNewFirmwareVersion").Single());
+        Assert.Equal(progress.Cast<object>(), State.FirstArguments("FirmwareUpdateProgressChanged"));
+        Assert.Equal(exitCode, ((OutputWithExitCode)State.FirstArguments("FirmwareUpdateFinished").Single()!).ExitCode);
+        Assert.DoesNotContain("FirmwareUpdateFailed", State.Names());
+    }
+}
