@@ -9,7 +9,7 @@ namespace ProvisioningBackend;
 public sealed record BackendData(ClientVersions ClientVersions, List<OrganizationData> Organizations,
     List<ProvisioningCodeData> ProvisioningCodes, List<FirmwareReleaseData> FirmwareReleases, List<string> FeatureFlags);
 
-public sealed record ClientVersions(string Latest, string MinimumSupported);
+public sealed record ClientVersions(string Latest, string MinimumSupported, string LatestDownloadLink);
 
 public sealed record OrganizationData(string TenantId, string Name, string DpsIdScope, List<RoomData> Rooms);
 

@@ -53,12 +53,15 @@ public static class Program
                 return Results.BadRequest();
             }
 
+            var versions = state.Data.ClientVersions;
+            var newer = current < Version.Parse(versions.Latest);
             return Results.Ok(new
             {
                 currentVersion = versionId,
-                latestVersion = state.Data.ClientVersions.Latest,
-                isCurrentVersionDeprecated = current < Version.Parse(state.Data.ClientVersions.MinimumSupported),
-                isNewerVersionAvailable = current < Version.Parse(state.Data.ClientVersions.Latest)
+                latestVersion = versions.Latest,
+                isCurrentVersionDeprecated = current < Version.Parse(versions.MinimumSupported),
+                isNewerVersionAvailable = newer,
+                latestVersionDownloadLink = newer ? versions.LatestDownloadLink : null
             });
         });
         // Lets a test or a person see which log events arrived.

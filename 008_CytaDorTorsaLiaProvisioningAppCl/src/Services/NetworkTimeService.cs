@@ -22,7 +22,14 @@ public class NetworkTimeService : INetworkTimeService
 
     public async Task<DateTime?> GetNetworkTime(string ntpServerUri)
     {
-        var server = new Uri(ntpServerUri.Contains("://", StringComparison.Ordinal) ? ntpServerUri : "ntp://" + ntpServerUri);
+        // A scheme the address is written with is dropped, so that only a written port counts.
+        var schemeEnd = ntpServerUri.IndexOf("://", StringComparison.Ordinal);
+        if (!Uri.TryCreate("ntp://" + ntpServerUri[(schemeEnd < 0 ? 0 : schemeEnd + 3)..], UriKind.Absolute, out var server))
+        {
+            _log.Warning("No time from NTP server {NtpServer}: not a valid address", ntpServerUri);
+            return null;
+        }
+
         var request = new byte[48];
         // Leap indicator 0, version 3, mode 3 (client).
         request[0] = 0x1B;

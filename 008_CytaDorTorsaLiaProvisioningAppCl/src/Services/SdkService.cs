@@ -149,7 +149,8 @@ public sealed class SdkService : ISdkService, ISdkApiProvider
 
     /// <summary>
     /// The app state keeps one connection: Wi-Fi and Ethernet both report through its Ethernet-named
-    /// members, and the interface that connected last is the selected one.
+    /// members, and the interface that connected last is the selected one. When one interface
+    /// disconnects while the other is still connected, the other becomes the selected one.
     /// </summary>
     private async Task NetworkEventReceived(IDevice device, INetworkStatus networkStatus, NetworkInterfaceEvent networkEvent)
     {
@@ -164,19 +165,33 @@ public sealed class SdkService : ISdkService, ISdkApiProvider
                 _appState.EthernetDisabled();
                 break;
             case NetworkEvent.Connected:
-                var configuration = _sdkDeviceManipulator.GetConfig(device);
-                var authenticationMethod = await (wiFi ? configuration.WiFi : configuration.Ethernet).AuthenticationMethod.Read();
-                _appState.ChangeSelectedNetworkInterface(wiFi ? NetworkInterface.WiFi : NetworkInterface.Ethernet);
-                _appState.DeviceEthernetConnected(authenticationMethod.ToString());
+                await Connected(device, wiFi);
+                break;
+            case NetworkEvent.Disconnected when await (wiFi ? networkStatus.Ethernet.IsConnected() : networkStatus.WiFi.IsConnected()):
+                await Connected(device, !wiFi);
+                await IpChanged(networkStatus, !wiFi);
                 break;
             case NetworkEvent.Disconnected:
                 _appState.DeviceEthernetDisconnected();
                 break;
             case NetworkEvent.IpAddressObtained or NetworkEvent.IpAddressRevoked:
-                NetworkInfo? info = wiFi ? await networkStatus.WiFi.GetInfo() : await networkStatus.Ethernet.GetInfo();
-                _appState.IpChanged(info?.IpAddress.ToString() ?? Constants.InitialIpAddress, (info?.EapMethod ?? EapMethod.None).ToString());
+                await IpChanged(networkStatus, wiFi);
                 break;
         }
+    }
+
+    private async Task Connected(IDevice device, bool wiFi)
+    {
+        var configuration = _sdkDeviceManipulator.GetConfig(device);
+        var authenticationMethod = await (wiFi ? configuration.WiFi : configuration.Ethernet).AuthenticationMethod.Read();
+        _appState.ChangeSelectedNetworkInterface(wiFi ? NetworkInterface.WiFi : NetworkInterface.Ethernet);
+        _appState.DeviceEthernetConnected(authenticationMethod.ToString());
+    }
+
+    private async Task IpChanged(INetworkStatus networkStatus, bool wiFi)
+    {
+        NetworkInfo? info = wiFi ? await networkStatus.WiFi.GetInfo() : await networkStatus.Ethernet.GetInfo();
+        _appState.IpChanged(info?.IpAddress.ToString() ?? Constants.InitialIpAddress, (info?.EapMethod ?? EapMethod.None).ToString());
     }
 
     private void WifiNetworkFound(IWiFiScanEntry entry)

@@ -1,5 +1,7 @@
 using System.Reflection;
 using alroZa.Core.IoC;
+using CytaDor.TorsaLia.DeviceModels.Contracts.Devices;
+using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppShared.Library.Models;
@@ -113,6 +115,9 @@ public sealed class StateRecorder
                     break;
                 case nameof(IAppState.DeviceDetached):
                     values[nameof(IAppState.ClientDevice)] = null;
+                    break;
+                case nameof(IAppState.UpdateClientDeviceNewFirmwareVersion):
+                    values[nameof(IAppState.ClientDevice)] = (values[nameof(IAppState.ClientDevice)] as ClientDevice)! with { NewFirmware = new Firmware { Version = args[0]!.ToString() } };
                     break;
             }
 

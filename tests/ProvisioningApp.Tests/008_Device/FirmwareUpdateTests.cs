@@ -1,3 +1,4 @@
+using System.Text.Json;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.FirmwareUpdater;
 using ProvisioningApp.Tests._008_Library;
@@ -44,5 +45,8 @@ public class FirmwareUpdateTests(BackendFixture backend) : DeviceTestsBase(backe
         Assert.Equal(progress.Cast<object>(), State.FirstArguments("FirmwareUpdateProgressChanged"));
         Assert.Equal(exitCode, ((OutputWithExitCode)State.FirstArguments("FirmwareUpdateFinished").Single()!).ExitCode);
         Assert.DoesNotContain("FirmwareUpdateFailed", State.Names());
+        var analytics = JsonSerializer.Deserialize<List<JsonElement>>(await backend.Http.GetStringAsync(backend.Url + "/mp/collect"))!;
+        var finished = analytics.Select(payload => payload.GetProperty("events")[0]).Last(sent => sent.GetProperty("name").GetString() == "firmware_update");
+        Assert.Equal("1.10.0", finished.GetProperty("params").GetProperty("new_firmware_version").GetString());
     }
 }

@@ -12,13 +12,18 @@ public class NetworkTimeTests(BackendFixture backend) : IClassFixture<BackendFix
 {
     private static readonly DateTime ServerTime = new(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc);
 
+    /// <summary>
+    /// An address with a port is asked there, one without on 123, whatever scheme it is written with.
+    /// </summary>
     [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public async Task The_time_comes_from_an_sntp_server_that_answers_and_none_from_a_port_that_does_not(bool answers)
+    [InlineData("127.0.0.1:{0}", true)]
+    [InlineData("127.0.0.1:{0}", false)]
+    [InlineData("http://127.0.0.77", true)]
+    [InlineData("ntp.example.org:99999", false)]
+    public async Task The_time_comes_from_an_sntp_server_that_answers_and_none_from_a_port_that_does_not_or_an_invalid_address(string address, bool answers)
     {
         using var host = backend.BuildHost();
-        using var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        using var server = new UdpClient(address.Contains("{0}") ? new IPEndPoint(IPAddress.Loopback, 0) : new IPEndPoint(IPAddress.Parse("127.0.0.77"), 123));
         var port = ((IPEndPoint)server.Client.LocalEndPoint!).Port;
         var answering = answers ? Answer(server) : Task.CompletedTask;
         if (!answers)
@@ -26,10 +31,10 @@ public class NetworkTimeTests(BackendFixture backend) : IClassFixture<BackendFix
             server.Dispose();
         }
 
-        var time = await host.Services.GetRequiredService<INetworkTimeService>().GetNetworkTime($"127.0.0.1:{port}");
-        await answering;
+        var time = await host.Services.GetRequiredService<INetworkTimeService>().GetNetworkTime(string.Format(address, port));
 
         Assert.Equal(answers ? ServerTime : null, time);
+        await answering;
     }
 
     /// <summary>

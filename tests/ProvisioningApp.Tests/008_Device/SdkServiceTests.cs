@@ -91,6 +91,20 @@ public class SdkServiceTests(BackendFixture backend) : DeviceTestsBase(backend)
         Assert.Equal(["127.0.0.12", eapMethod], await State.Called("IpChanged"));
     }
 
+    [Fact]
+    public async Task Turning_wifi_off_for_ethernet_leaves_the_device_connected_through_ethernet()
+    {
+        await Start();
+        await Manipulator.ConnectToWiFiWithPasswordOrCredentials("SIM0000001", "Office", WiFiAccessProtocol.Wpa2Personal, false, "office-passphrase", null);
+        await State.Called("IpChanged");
+
+        await Manipulator.EnsureEthernetIsEnabled("SIM0000001");
+
+        Assert.Equal([NetworkInterface.Ethernet], await State.Called("ChangeSelectedNetworkInterface", 2));
+        Assert.Equal(["127.0.0.11", "None"], await State.Called("IpChanged", 2));
+        Assert.DoesNotContain("DeviceEthernetDisconnected", State.Names());
+    }
+
     private static SimulatedDevice OtherProductDevice()
     {
         var addresses = new InterfaceData("02-00-00-00-09-01", "127.0.0.31", "127.0.0.41", "255.0.0.0", "127.0.0.1", "127.0.0.1");

@@ -27,6 +27,8 @@ public class ProvisioningAppServiceTests(BackendFixture backend) : IClassFixture
         Assert.Equal("1.4.0.0", configuration.LatestVersion);
         Assert.Equal(newer, configuration.IsNewerVersionAvailable);
         Assert.Equal(deprecated, configuration.IsCurrentVersionDeprecated);
+        Assert.Equal(newer ? "https://downloads.fenlario.com/provisioning/TorsaLiaProvisioning.Installer-1.4.0.0.msi" : null,
+            configuration.LatestVersionDownloadLink);
     }
 
     [Theory]

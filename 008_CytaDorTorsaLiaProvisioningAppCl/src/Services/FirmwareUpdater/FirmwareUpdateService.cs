@@ -200,7 +200,7 @@ public class FirmwareUpdateService : IFirmwareUpdateService
 
         _ = deviceFirmware ?? throw new ArgumentNullException("firmware");
 
-        var newFirmware = device.NewFirmware?.ToString() ?? _newFirmwareVersion?.ToString() ?? string.Empty;
+        var newFirmware = device.NewFirmware?.Version ?? _newFirmwareVersion?.ToString() ?? string.Empty;
 
         _ = newFirmware ?? throw new ArgumentNullException(nameof(newFirmware));
         var updateTimeSeconds = (_timeService.UtcNow - _updateStart).TotalSeconds;
