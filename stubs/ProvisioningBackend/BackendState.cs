@@ -7,7 +7,7 @@ using System.Text.Json;
 namespace ProvisioningBackend;
 
 public sealed record BackendData(ClientVersions ClientVersions, List<OrganizationData> Organizations,
-    List<ProvisioningCodeData> ProvisioningCodes, List<FirmwareReleaseData> FirmwareReleases, List<string> FeatureFlags);
+    List<ProvisioningCodeData> ProvisioningCodes, List<FirmwareReleaseData> FirmwareReleases);
 
 public sealed record ClientVersions(string Latest, string MinimumSupported, string LatestDownloadLink);
 
@@ -172,14 +172,6 @@ public sealed class BackendState
 
             target.Devices.Add(new DeviceData(deviceId, serialNumber));
             return true;
-        }
-    }
-
-    public IReadOnlyList<DeviceData>? DevicesInRoom(OrganizationData organization, string roomName)
-    {
-        lock (_lock)
-        {
-            return FindRoom(organization, roomName)?.Devices.ToList();
         }
     }
 

@@ -103,10 +103,6 @@ public static class Program
             state.JoinRoom(context.Organization(), body.RoomName, body.DeviceId, body.DeviceSerialNumber)
                 ? Results.NoContent()
                 : Results.NotFound());
-        secured.MapGet("/meetingrooms/devices", (string roomName, HttpContext context) =>
-            state.DevicesInRoom(context.Organization(), roomName) is { } devices
-                ? Results.Ok(devices.Select(d => new { deviceId = d.DeviceId, serialNumber = d.SerialNumber }))
-                : Results.NotFound());
     }
 
     private static void MapInternalApi(WebApplication app, BackendState state)
@@ -114,13 +110,10 @@ public static class Program
         var secured = app.MapGroup("/internal/api").RequireToken(state);
         secured.MapGet("/signalr/url", (HttpRequest request) => Results.Json($"{request.Scheme}://{request.Host}/hubs/provisioning"));
         secured.MapGet("/signalr/token", (string userId) => Results.Json(state.IssueSignalRToken(userId)));
-        secured.MapGet("/featureflags", () => state.Data.FeatureFlags);
     }
 
     private static void MapFirmwareService(RouteGroupBuilder gms, BackendState state)
     {
-        // The public list is the full list less downloadPath, which its readers ignore.
-        gms.MapGet("/api/firmwarereleases/{productId:int}", (int productId) => Releases(state, productId));
         gms.MapGet("/api/public/firmwarereleases/{productId:int}", (int productId, int? vendorId) => Releases(state, productId));
         gms.MapGet("/api/public/firmwarereleases/{productId:int}/{firmwareVersion}/downloadlink",
             (int productId, string firmwareVersion, int? vendorId, HttpRequest request) =>
@@ -153,7 +146,6 @@ public static class Program
             firmwareVersion = f.Release.Version,
             sizeInKilobytes = (f.Content.Length + 1023) / 1024,
             md5Checksum = f.Md5Checksum,
-            downloadPath = $"files/{productId}/{f.Release.Version}.zip",
             preloadCountConfigurations = f.Release.PreloadCountConfigurations,
             releaseDate = f.Release.ReleaseDate
         });

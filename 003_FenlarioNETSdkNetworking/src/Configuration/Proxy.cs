@@ -90,7 +90,7 @@ namespace Fenlario.NET.Sdk.Networking.Configuration
             // The file has to be written before the Update command is sent, so the device reads
             // the new address rather than a stale one.
             await fileExplorer.Value.WriteUtf8File(ConfigFileName, uri.ToString());
-            await gnpChannel.Write(NetworkingCommands.NetProxyCfg, NetProxyCfgAction.Update).FirstAsync();
+            await gnpChannel.Write(NetworkingCommands.NetProxyCfg, NetProxyCfgAction.Install).FirstAsync();
         }
     }
 }

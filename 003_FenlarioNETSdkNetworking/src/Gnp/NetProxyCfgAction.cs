@@ -6,10 +6,6 @@ namespace Fenlario.NET.Sdk.Networking.Gnp
     internal enum NetProxyCfgAction : byte
     {
         Delete = 0x00,
-        Install = 0x01,
-        /// <summary>
-        /// Update installs the newly written config file, the same action as Install.
-        /// </summary>
-        Update = 0x01
+        Install = 0x01
     }
 }

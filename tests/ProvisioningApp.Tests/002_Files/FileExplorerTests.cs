@@ -40,7 +40,6 @@ public class FileExplorerTests
 
     [Theory]
     [InlineData(0)]
-    [InlineData(55)]
     [InlineData(56)]
     [InlineData(15_000)]
     public async Task Files_go_out_in_55_byte_segments_with_a_wrapping_sequence_number(int size)

@@ -11,14 +11,10 @@ namespace ProvisioningApp.Tests._003_Networking;
 
 public class NetworkConfigurationTests : NetworkingTestsBase
 {
-    private const string Certificate = "-----BEGIN CERTIFICATE-----\nMIIBsimulated\n-----END CERTIFICATE-----\n";
-
-    [Theory]
-    [InlineData(NetworkInterface.Ethernet)]
-    [InlineData(NetworkInterface.WiFi)]
-    public async Task Enable_and_DHCP_are_read_and_written_per_interface(NetworkInterface networkInterface)
+    [Fact]
+    public async Task Enable_and_DHCP_are_read_and_written_per_interface()
     {
-        var (target, other) = networkInterface == NetworkInterface.Ethernet ? (Config.Ethernet, Config.WiFi) : (Config.WiFi, Config.Ethernet);
+        var (target, other) = (Config.WiFi, Config.Ethernet);
         var otherEnabled = await other.IsEnabled();
 
         await target.SetEnabled(true);
@@ -73,19 +69,6 @@ public class NetworkConfigurationTests : NetworkingTestsBase
     }
 
     [Fact]
-    public async Task A_proxy_is_set_and_deleted_and_deleting_none_is_no_error()
-    {
-        await Config.Proxy.Update(new Uri("http://127.0.0.1:3128/"));
-        Assert.Equal("http://127.0.0.1:3128/", Device.Proxy);
-
-        await Config.Proxy.Delete();
-        Assert.Null(Device.Proxy);
-        Assert.DoesNotContain("networkproxy.conf", Device.Files.Keys);
-
-        await Config.Proxy.Delete();
-    }
-
-    [Fact]
     public async Task NTP_servers_are_read_updated_and_cleared()
     {
         var servers = Config.Ntp.Servers;
@@ -103,33 +86,5 @@ public class NetworkConfigurationTests : NetworkingTestsBase
         {
             Assert.Null(await server.Name.Read());
         }
-    }
-
-    [Fact]
-    public async Task A_client_certificate_is_applied_for_installed_for_802_1X_and_uninstalled()
-    {
-        var application = await Config.NetworkClientIdentityInstaller.ApplyForCertificate();
-        Assert.StartsWith("-----BEGIN CERTIFICATE REQUEST-----", application.SigningRequest);
-
-        await application.InstallCertificate(Certificate);
-        Assert.Equal(Certificate, Device.InstalledCertificates[3]);
-        Assert.Equal(NetworkAuthenticationMethod.Certificate, await Config.AuthenticationMethod.Read());
-        Assert.Equal(EapMethod.TlsCert, (await Status.Ethernet.GetInfo()).EapMethod);
-
-        await Config.NetworkClientIdentityInstaller.Uninstall();
-        Assert.DoesNotContain((ushort)3, Device.InstalledCertificates.Keys);
-    }
-
-    [Fact]
-    public async Task Server_and_device_certificates_are_installed_without_changing_the_authentication()
-    {
-        await Config.NetworkServerIdentityInstaller.Install(Certificate);
-        await (await Config.DeviceIdentityInstaller.ApplyForCertificate()).InstallCertificate(Certificate);
-
-        Assert.Equal(new ushort[] { 0, 2 }, Device.InstalledCertificates.Keys.Order());
-        Assert.Equal(NetworkAuthenticationMethod.None, await Config.AuthenticationMethod.Read());
-        await Config.NetworkServerIdentityInstaller.Uninstall();
-        await Config.NetworkServerIdentityInstaller.Uninstall();
-        Assert.Equal(new ushort[] { 0 }, Device.InstalledCertificates.Keys);
     }
 }

@@ -1,4 +1,3 @@
-using System.Net;
 using System.Reactive.Linq;
 using Fenlario.NET.Sdk.Comm;
 using Fenlario.NET.Sdk.GNP;
@@ -12,33 +11,17 @@ namespace ProvisioningApp.Tests._003_Networking;
 
 /// <summary>
 /// The simulated device has the Wi-Fi networks of devices.json in reach: "Office" (WPA2 personal, two
-/// access points) and "Corporate" (WPA2 enterprise, user "camera").
+/// access points) and "Corporate" (WPA2 enterprise, user "camera"). Scanning and connecting are tested
+/// through 008 (SdkServiceTests); the failures are tested here.
 /// </summary>
 public class WiFiConnectorTests : NetworkingTestsBase
 {
-    [Fact]
-    public async Task A_scan_lists_the_networks_in_reach_by_name_with_their_access_points()
-    {
-        Device.AddWiFiNetwork(new SimulatedWiFiNetwork("Guest", "02-00-00-00-03-01", 2437, -70, 0, []));
-
-        var entries = (await Connector.ScanForWiFiNetworks().ToList()).ToDictionary(entry => entry.NetworkName);
-
-        Assert.Equal(["Corporate", "Guest", "Office"], entries.Keys.Order());
-        Assert.Equal(2, entries["Office"].AccessPoints.Count);
-        Assert.True(entries["Office"].SupportsProtocol(new WiFiConnectionProtocol(WiFiAccessProtocol.Wpa2Personal, true)));
-        Assert.True(entries["Corporate"].SupportsProtocol(new WiFiConnectionProtocol(WiFiAccessProtocol.Wpa2Enterprise, false)));
-        Assert.False(entries["Guest"].NeedsAccessProtocol());
-        Assert.Equal(WiFiFrequencyBand.Freq5Ghz, entries["Corporate"].AccessPoints[0].FrequencyBand);
-    }
-
     [Theory]
-    [InlineData("Office", WiFiAccessProtocol.Wpa2Personal, null, "office-passphrase", null)]
     [InlineData("Office", WiFiAccessProtocol.Wpa2Personal, null, "wrong-passphrase", WiFiConnectExceptionReason.WrongPassword)]
     [InlineData("Office", WiFiAccessProtocol.WpaPersonal, null, "office-passphrase", WiFiConnectExceptionReason.WrongNameOrProtocol)]
-    [InlineData("Corporate", WiFiAccessProtocol.Wpa2Enterprise, "camera", "corporate-password", null)]
     [InlineData("Corporate", WiFiAccessProtocol.Wpa2Enterprise, "camera", "wrong-password", WiFiConnectExceptionReason.EapFailure)]
     [InlineData("Corporate", WiFiAccessProtocol.Wpa2Enterprise, null, null, WiFiConnectExceptionReason.InvalidDeviceConfig)]
-    public async Task Connecting_succeeds_or_tells_why_not(string ssid, WiFiAccessProtocol access, string? username, string? password, WiFiConnectExceptionReason? failure)
+    public async Task A_failed_connection_tells_why(string ssid, WiFiAccessProtocol access, string? username, string? password, WiFiConnectExceptionReason reason)
     {
         var protocol = new WiFiConnectionProtocol(access, false);
         if (username != null)
@@ -49,19 +32,9 @@ public class WiFiConnectorTests : NetworkingTestsBase
         var parameters = access.IsPersonal()
             ? WiFiConnectionParameters.WithPassword(ssid, protocol, password)
             : WiFiConnectionParameters.WithoutPassword(ssid, protocol);
-        var connecting = Connector.ConnectToWiFiNetwork(parameters);
 
-        if (failure is { } reason)
-        {
-            Assert.Equal(reason, (await Assert.ThrowsAsync<WiFiConnectException>(() => connecting)).Reason);
-            Assert.False(await Status.WiFi.IsConnected());
-        }
-        else
-        {
-            await connecting;
-            var info = await Status.WiFi.GetInfo();
-            Assert.Equal((ssid, IPAddress.Parse("127.0.0.12"), access), (info.NetworkName, info.IpAddress, info.AccessProtocol));
-        }
+        Assert.Equal(reason, (await Assert.ThrowsAsync<WiFiConnectException>(() => Connector.ConnectToWiFiNetwork(parameters))).Reason);
+        Assert.False(await Status.WiFi.IsConnected());
     }
 
     [Theory]

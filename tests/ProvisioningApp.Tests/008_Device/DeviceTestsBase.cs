@@ -4,6 +4,8 @@ using CytaDor.TorsaLia.DeviceModels.Contracts.Devices;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
+using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.FirmwareUpdater;
+using CytaDor.TorsaLia.ProvisioningAppClient.Services;
 using CytaDor.TorsaLia.ProvisioningAppShared.Library.Models;
 using Fenlario.NET.Sdk.Comm;
 using Fenlario.NET.Sdk.Core;
@@ -45,7 +47,8 @@ public abstract class DeviceTestsBase(BackendFixture backend) : IClassFixture<Ba
 
 /// <summary>
 /// Stands in for the program's app and enrollment state (009), which this test host cannot load: it
-/// records the calls in order, keeps what is set, and holds the device attached last.
+/// records the calls in order, keeps what is set, holds the device attached last and its new firmware,
+/// and sends the message of a finished firmware update's exit code, as the app state does.
 /// </summary>
 [DoNotRegisterInIoc]
 public sealed class StateRecorder
@@ -53,10 +56,13 @@ public sealed class StateRecorder
     private readonly List<(string Name, object?[] Args)> calls = [];
     private readonly Dictionary<string, object?> values = new() { ["RequiredFirmwareVersions"] = new Dictionary<int, FirmwareResponse>() };
 
+    private readonly FwuExitCodeClassifier classifier;
+
     public StateRecorder()
     {
         AppState = Recording.Create<IAppState>(this);
         EnrollmentState = Recording.Create<IEnrollmentState>(this);
+        classifier = new FwuExitCodeClassifier(AppState);
     }
 
     public IAppState AppState { get; }
@@ -115,6 +121,9 @@ public sealed class StateRecorder
                     break;
                 case nameof(IAppState.DeviceDetached):
                     values[nameof(IAppState.ClientDevice)] = null;
+                    break;
+                case nameof(IAppState.FirmwareUpdateFinished):
+                    classifier.GetDescriptionAndMessage(((OutputWithExitCode)args[0]!).ExitCode).Action();
                     break;
                 case nameof(IAppState.UpdateClientDeviceNewFirmwareVersion):
                     values[nameof(IAppState.ClientDevice)] = (values[nameof(IAppState.ClientDevice)] as ClientDevice)! with { NewFirmware = new Firmware { Version = args[0]!.ToString() } };

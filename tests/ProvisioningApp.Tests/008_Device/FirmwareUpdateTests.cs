@@ -1,6 +1,7 @@
 using System.Text.Json;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
-using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.FirmwareUpdater;
+using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
+using CytaDor.TorsaLia.ProvisioningAppClient.Models.Enums;
 using ProvisioningApp.Tests._008_Library;
 using Xunit;
 
@@ -26,9 +27,9 @@ public class FirmwareUpdateTests(BackendFixture backend) : DeviceTestsBase(backe
     }
 
     [Theory]
-    [InlineData(null, 0, new[] { 0, 25, 50, 75, 100 })]
-    [InlineData("40", 40, new[] { 0, 25, 50 })]
-    public async Task The_update_runs_the_updater_and_reports_its_progress_and_exit_code(string? standInExitCode, int exitCode, int[] progress)
+    [InlineData(null, new[] { 0, 25, 50, 75, 100 }, null)]
+    [InlineData("40", new[] { 0, 25, 50 }, SupportedFwuExitCode.DeviceBusyCallOrStreaming)]
+    public async Task The_update_runs_the_updater_and_its_success_or_classified_failure_reaches_the_app(string? standInExitCode, int[] progress, SupportedFwuExitCode? failure)
     {
         await Start();
         Environment.SetEnvironmentVariable("FWU_STANDIN_EXIT_CODE", standInExitCode);
@@ -43,8 +44,9 @@ public class FirmwareUpdateTests(BackendFixture backend) : DeviceTestsBase(backe
 
         Assert.Equal(new Version(1, 10, 0), State.FirstArguments("UpdateClientDeviceNewFirmwareVersion").Single());
         Assert.Equal(progress.Cast<object>(), State.FirstArguments("FirmwareUpdateProgressChanged"));
-        Assert.Equal(exitCode, ((OutputWithExitCode)State.FirstArguments("FirmwareUpdateFinished").Single()!).ExitCode);
-        Assert.DoesNotContain("FirmwareUpdateFailed", State.Names());
+        var outcome = State.FirstArguments("Send").Single();
+        Assert.Equal(failure, (outcome as DeviceFirmwareUpdateFailedMessage)?.Value);
+        Assert.Equal(failure is null, outcome is DeviceFirmwareUpdateSucceededMessage);
         var analytics = JsonSerializer.Deserialize<List<JsonElement>>(await backend.Http.GetStringAsync(backend.Url + "/mp/collect"))!;
         var finished = analytics.Select(payload => payload.GetProperty("events")[0]).Last(sent => sent.GetProperty("name").GetString() == "firmware_update");
         Assert.Equal("1.10.0", finished.GetProperty("params").GetProperty("new_firmware_version").GetString());

@@ -1,12 +1,10 @@
-using System.Reflection;
 using alroZa.Core.IoC;
 using alroZa.Core.Settings;
 using alroZa.ShellHost;
-using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
-using CytaDor.TorsaLia.ProvisioningAppShared.Library.Models;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using ProvisioningApp.Tests._008_Device;
 using Xunit;
 
 namespace ProvisioningApp.Tests._008_Library;
@@ -76,7 +74,7 @@ public sealed class BackendFixture : IAsyncLifetime
             }
 
             var host = AlrozaShellHost.CreateBuilder("ProvisioningAppClient")
-                .ConfigureServices(collection => services(collection.AddHttpClient().AddSingleton(AppStateStandIn.Create())))
+                .ConfigureServices(collection => services(collection.AddHttpClient().AddSingleton(new StateRecorder().AppState)))
                 .Build();
             host.Services.GetRequiredService<ISettings>().GetOptionalSetting("TorsaLia.ProvisioningApp.Uri");
             return host;
@@ -89,19 +87,4 @@ public sealed class BackendFixture : IAsyncLifetime
             }
         }
     }
-}
-
-/// <summary>
-/// Stands in for the program's app state (009), which this test host cannot load: no firmware is
-/// required ahead of time, and nothing else is asked of it here.
-/// </summary>
-[DoNotRegisterInIoc]
-public class AppStateStandIn : DispatchProxy
-{
-    public static IAppState Create() => Create<IAppState, AppStateStandIn>();
-
-    protected override object? Invoke(MethodInfo? targetMethod, object?[]? args) =>
-        targetMethod?.Name == "get_RequiredFirmwareVersions"
-            ? new Dictionary<int, FirmwareResponse>()
-            : throw new NotSupportedException(targetMethod?.Name);
 }

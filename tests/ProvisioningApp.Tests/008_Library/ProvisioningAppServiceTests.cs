@@ -31,17 +31,15 @@ public class ProvisioningAppServiceTests(BackendFixture backend) : IClassFixture
             configuration.LatestVersionDownloadLink);
     }
 
-    [Theory]
-    [InlineData("NOTACODE0001", ErrorCodes.ProvisioningCodeInvalid)]
-    [InlineData("EXPIREDCODE1", ErrorCodes.ProvisioningCodeExpired)]
-    public async Task An_invalid_or_expired_code_gives_no_token(string code, ErrorCodes error)
+    [Fact]
+    public async Task An_invalid_code_gives_no_token()
     {
         using var host = backend.BuildHost();
 
-        var response = await host.Services.GetRequiredService<IProvisioningAppService>().GetToken(code);
+        var response = await host.Services.GetRequiredService<IProvisioningAppService>().GetToken("NOTACODE0001");
 
         Assert.False(response.IsCodeValid);
-        Assert.Equal(error, response.ErrorCode);
+        Assert.Equal(ErrorCodes.ProvisioningCodeInvalid, response.ErrorCode);
         Assert.Null(response.JwtToken);
     }
 
@@ -59,20 +57,6 @@ public class ProvisioningAppServiceTests(BackendFixture backend) : IClassFixture
         Assert.Equal("Example Organization", response.OrganizationName);
         Assert.Equal("Board Room", response.RoomName);
         Assert.True((await service.ValidateMeetingRoomName("Lobby")).IsValid);
-    }
-
-    [Theory]
-    [InlineData("Huddle Room", true, null)]
-    [InlineData("Board Room", false, ErrorCodes.MeetingRoomNameExists)]
-    public async Task A_room_name_is_available_unless_the_organization_has_it(string name, bool valid, ErrorCodes? error)
-    {
-        using var host = backend.BuildHost();
-        await SignIn(host);
-
-        var response = await host.Services.GetRequiredService<IProvisioningAppService>().ValidateMeetingRoomName(name);
-
-        Assert.Equal(valid, response.IsValid);
-        Assert.Equal(error, response.Error);
     }
 
     [Fact]

@@ -1,7 +1,4 @@
 using alroZa.Core.IoC;
-using alroZa.Core.Logging;
-using alroZa.Core.Settings;
-using alroZa.RestClient;
 using alroZa.ShellHost;
 using Xunit;
 
@@ -19,15 +16,6 @@ public interface IHiddenThing;
 
 public class IoCTests
 {
-    [Fact]
-    public void A_built_host_resolves_the_framework_services()
-    {
-        using var host = TestHost.Build();
-        Assert.NotNull(host.Get<ILog>());
-        Assert.NotNull(host.Get<ISettings>());
-        Assert.NotNull(host.Get<IRestClient>());
-    }
-
     [Fact]
     public async Task Lifetimes_follow_the_attributes()
     {

@@ -211,7 +211,6 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.Provision
 
     }
 
-    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.0.8.0 (NJsonSchema v11.0.1.0 (Newtonsoft.Json v13.0.0.0))")]
     public enum RoomType
     {
 
@@ -220,7 +219,6 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.Provision
 
     }
 
-    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.0.8.0 (NJsonSchema v11.0.1.0 (Newtonsoft.Json v13.0.0.0))")]
     public enum MinimumLogLevel
     {
 

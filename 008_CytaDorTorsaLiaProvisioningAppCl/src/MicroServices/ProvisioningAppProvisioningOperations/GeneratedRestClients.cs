@@ -405,10 +405,6 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.Provision
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.ProvisioningAppProvisioningOperations {
     using System = global::System;
 
-    /// <remarks>
-    /// Generated with microservice client generator 3.1.0
-    /// </remarks>
-    [global::System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.0.8.0 (NJsonSchema v11.0.1.0 (Newtonsoft.Json v13.0.0.0))")]
     public class ClaimDeviceRequest 
     {
         
