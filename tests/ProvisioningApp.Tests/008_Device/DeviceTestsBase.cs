@@ -22,6 +22,8 @@ namespace ProvisioningApp.Tests._008_Device;
 /// </summary>
 public abstract class DeviceTestsBase(BackendFixture backend) : IClassFixture<BackendFixture>, IDisposable
 {
+    protected BackendFixture Backend { get; } = backend;
+
     protected StateRecorder State { get; } = new();
 
     protected IHost Host { get; private set; } = null!;
@@ -36,7 +38,7 @@ public abstract class DeviceTestsBase(BackendFixture backend) : IClassFixture<Ba
 
     protected async Task Start(params (string Key, string? Value)[] settings)
     {
-        Host = backend.BuildHost(
+        Host = Backend.BuildHost(
             services => services.AddSingleton(State.AppState).AddSingleton(State.EnrollmentState),
             [("SdkConfig.AppId", "tests"), ("SdkConfig.AppName", "ProvisioningApp.Tests"), ("SdkConfig.PartnerKey", "test-partner-key"), .. settings]);
         await Get<ISdkService>().Initialize();

@@ -1,4 +1,3 @@
-using System.Text.Json;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models.Enums;
@@ -47,8 +46,7 @@ public class FirmwareUpdateTests(BackendFixture backend) : DeviceTestsBase(backe
         var outcome = State.FirstArguments("Send").Single();
         Assert.Equal(failure, (outcome as DeviceFirmwareUpdateFailedMessage)?.Value);
         Assert.Equal(failure is null, outcome is DeviceFirmwareUpdateSucceededMessage);
-        var analytics = JsonSerializer.Deserialize<List<JsonElement>>(await backend.Http.GetStringAsync(backend.Url + "/mp/collect"))!;
-        var finished = analytics.Select(payload => payload.GetProperty("events")[0]).Last(sent => sent.GetProperty("name").GetString() == "firmware_update");
+        var finished = (await Backend.Received("/mp/collect")).Select(payload => payload.GetProperty("events")[0]).Last(sent => sent.GetProperty("name").GetString() == "firmware_update");
         Assert.Equal("1.10.0", finished.GetProperty("params").GetProperty("new_firmware_version").GetString());
     }
 }

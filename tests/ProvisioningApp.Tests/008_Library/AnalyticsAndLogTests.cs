@@ -1,5 +1,4 @@
 using System.Text;
-using System.Text.Json;
 using alroZa.Core.Logging;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services.GoogleAnalytics;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Logging;
@@ -18,7 +17,7 @@ public class AnalyticsAndLogTests(BackendFixture backend) : IClassFixture<Backen
 
         await host.Services.GetRequiredService<IProvisioningGoogleAnalyticsFacade>().TrackConnectToOrganizationSuccessEvent("tenant-analytics");
 
-        var sent = (await Received("/mp/collect")).Last().GetProperty(EventParameterName.Events)[0];
+        var sent = (await backend.Received("/mp/collect")).Last().GetProperty(EventParameterName.Events)[0];
         Assert.Equal(EventName.ConnectToOrganization, sent.GetProperty("name").GetString());
         Assert.Equal("success", sent.GetProperty("params").GetProperty(EventParameterName.Type).GetString());
         Assert.Equal("tenant-analytics", sent.GetProperty("params").GetProperty(EventParameterName.OrganizationId).GetString());
@@ -28,11 +27,11 @@ public class AnalyticsAndLogTests(BackendFixture backend) : IClassFixture<Backen
     public async Task No_analytics_event_is_sent_when_analytics_is_disabled()
     {
         using var host = backend.BuildHost(("TorsaLia.ProvisioningApp.GoogleAnalytics.Disabled", "true"));
-        var before = (await Received("/mp/collect")).Count;
+        var before = (await backend.Received("/mp/collect")).Count;
 
         await host.Services.GetRequiredService<IProvisioningGoogleAnalyticsFacade>().TrackAppUpgradeEvent();
 
-        Assert.Equal(before, (await Received("/mp/collect")).Count);
+        Assert.Equal(before, (await backend.Received("/mp/collect")).Count);
     }
 
     [Fact]
@@ -45,7 +44,7 @@ public class AnalyticsAndLogTests(BackendFixture backend) : IClassFixture<Backen
         host.Services.GetRequiredService<ILog>().Information("Shipped {Marker}", marker);
 
         var deadline = DateTime.UtcNow.AddSeconds(5);
-        while (!(await Received("/ops/api/clientlogs")).Any(e => e.GetRawText().Contains(marker)))
+        while (!(await backend.Received("/ops/api/clientlogs")).Any(e => e.GetRawText().Contains(marker)))
         {
             Assert.True(DateTime.UtcNow < deadline, "the log event did not arrive");
             await Task.Delay(50);
@@ -62,7 +61,4 @@ public class AnalyticsAndLogTests(BackendFixture backend) : IClassFixture<Backen
 
         Assert.Equal(System.Net.HttpStatusCode.Unauthorized, response.StatusCode);
     }
-
-    private async Task<List<JsonElement>> Received(string path) =>
-        JsonSerializer.Deserialize<List<JsonElement>>(await backend.Http.GetStringAsync(backend.Url + path))!;
 }

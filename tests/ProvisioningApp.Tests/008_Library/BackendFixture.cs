@@ -1,3 +1,4 @@
+using System.Text.Json;
 using alroZa.Core.IoC;
 using alroZa.Core.Settings;
 using alroZa.ShellHost;
@@ -39,6 +40,12 @@ public sealed class BackendFixture : IAsyncLifetime
         await _backend.DisposeAsync();
         Directory.Delete(_dataHome, true);
     }
+
+    /// <summary>
+    /// What the backend stand-in received at the path (log or analytics events), as it lets a test see.
+    /// </summary>
+    public async Task<List<JsonElement>> Received(string path) =>
+        JsonSerializer.Deserialize<List<JsonElement>>(await Http.GetStringAsync(Url + path))!;
 
     /// <summary>
     /// Builds the host as the program does; the settings are environment variables while the host
