@@ -26,10 +26,9 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Extensions
         public static string ToOffset(this TimeZoneInfo timeZoneInfo, DateTime dateTime)
         {
             ArgumentNullException.ThrowIfNull(timeZoneInfo);
-            // Hours come from the offset at dateTime, including daylight saving, but minutes from
-            // the base offset. For UTC+05:30 this gives "(UTC +05:30)", and for UTC-03:30 "(UTC
-            // -03:30)".
-            return $"(UTC {timeZoneInfo.GetUtcOffset(dateTime).Hours.ToString("+00;-00", CultureInfo.InvariantCulture)}:{Math.Abs(timeZoneInfo.BaseUtcOffset.Minutes).ToString("00", CultureInfo.InvariantCulture)})";
+            // Hours and minutes come from the offset at dateTime, including daylight saving. For
+            // UTC+05:30 this gives "(UTC +05:30)", and for UTC-03:30 "(UTC -03:30)".
+            return $"(UTC {timeZoneInfo.GetUtcOffset(dateTime).Hours.ToString("+00;-00", CultureInfo.InvariantCulture)}:{Math.Abs(timeZoneInfo.GetUtcOffset(dateTime).Minutes).ToString("00", CultureInfo.InvariantCulture)})";
         }
 
         public static string ToPlace(this TimeZoneInfo timeZoneInfo)

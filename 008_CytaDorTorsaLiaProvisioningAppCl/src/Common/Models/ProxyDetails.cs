@@ -114,7 +114,7 @@ public class ProxyDetails
             return $"{protocol}://{serverAddress}:{ServerPort}";
         }
 
-        return $"{protocol}://{username}:{password}@{serverAddress}:{ServerPort}";
+        return $"{protocol}://{Uri.EscapeDataString(username)}:{Uri.EscapeDataString(password)}@{serverAddress}:{ServerPort}";
     }
 
     /// <summary>

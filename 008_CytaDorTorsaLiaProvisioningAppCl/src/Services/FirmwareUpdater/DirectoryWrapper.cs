@@ -61,11 +61,16 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.FirmwareUpdate
             ArgumentNullException.ThrowIfNull(firmwareContent);
             ArgumentNullException.ThrowIfNull(localFile);
             
-            // If CopyToAsync throws, Close is skipped and the file handle stays open.
             FileStream fs = File.Open(localFile.FullName, FileMode.Create, FileAccess.Write);
 
-            await firmwareContent.CopyToAsync(fs);
-            fs.Close();
+            try
+            {
+                await firmwareContent.CopyToAsync(fs);
+            }
+            finally
+            {
+                fs.Close();
+            }
             return fs;
         }
 

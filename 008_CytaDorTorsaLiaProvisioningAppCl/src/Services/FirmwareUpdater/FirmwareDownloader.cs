@@ -43,7 +43,7 @@ public sealed class FirmwareDownloader : IFirmwareDownloader
 
         if (localFile is null)
         {
-            var firmwareFileStream = await _firmwareStorageService.GetFirmwareContent(latestVersion);
+            using var firmwareFileStream = await _firmwareStorageService.GetFirmwareContent(latestVersion);
 
             localFile = new FileInfo(Path.Combine(downloadDirectory.FullName, $"{latestVersion.Version}.zip"));
             using (await downloadDirectory.CreateFile(localFile, firmwareFileStream))
