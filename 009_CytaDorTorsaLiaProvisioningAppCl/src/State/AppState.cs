@@ -425,8 +425,8 @@ public partial class AppState : ObservableObject, IAppState
         }
 
         _log.Error(e, "[{unhandledExceptionType}] An unhandled exception has reached top level exception handler. Application will now exit", unhandledExceptionType);
-        // Application.Current is assumed present here; on a non-UI thread Shutdown may need the
-        // dispatcher.
-        Application.Current.Shutdown();
+        // Application.Current is assumed present here; Shutdown runs on its dispatcher, as this
+        // may be called on another thread.
+        Application.Current.Dispatcher.Invoke(() => Application.Current.Shutdown());
     }
 }

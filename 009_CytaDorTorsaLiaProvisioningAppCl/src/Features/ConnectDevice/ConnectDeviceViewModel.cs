@@ -116,6 +116,9 @@ public partial class ConnectDeviceViewModel : ObservableRecipient, IRecipient<De
 
     private async Task HandleDetectedDevice()
     {
+        // A new detection waits for its own animation and check.
+        _animationFinished = false;
+        _firmwareUpdateChecked = false;
         // The state is set before the check so the success animation plays while the check runs.
         State = ConnectDeviceViewState.DeviceDetected;
 

@@ -301,6 +301,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
         {
             ValidateAllProperties();
             IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> errorsForView = GetErrors(nameof(Code));
+            IsCodeValid = !errorsForView.Any();
             if (!IsCodeValid)
             {
                 // A regex failure (a character outside A-Z and 0-9, including lowercase) shows the

@@ -210,9 +210,9 @@ public partial class CreateMeetingRoomViewModel : ObservableRecipient, ILastVisi
          }
          else
          {
-            // Stores the RoomName property rather than the roomName argument, so a value typed
-            // while the request was in flight is what gets saved.
-            _appState.RoomName = RoomName;
+            // Stores the roomName argument, the name that was validated, not a value typed while
+            // the request was in flight.
+            _appState.RoomName = roomName;
             _uiState.RoomCreated();
             TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackRoomNameEvent("success"));
          }

@@ -147,9 +147,19 @@ public partial class FirmwareUpdateViewModel(
         // Exit stays disabled until a success or failure handler turns it back on.
         _uiState.ExitEnabled = false;
         // Initialize is not awaited here. Its outcome arrives only through the messages handled
-        // above.
+        // above; a failure before it sends any is reported as a failed update.
         TaskHelper.RunAndForget(async () =>
             await App.Current.Dispatcher.InvokeAsync(async () =>
-                await _firmwareUpdateService.Initialize()));
+            {
+                try
+                {
+                    await _firmwareUpdateService.Initialize();
+                }
+                catch (Exception e)
+                {
+                    _log.Error(e, "Firmware update could not be started");
+                    _appState.FirmwareUpdateFailed();
+                }
+            }));
     }
 }

@@ -86,6 +86,7 @@ public partial class LinkDeviceToRoomViewModel : ObservableRecipient, ILastVisit
     private Task NextClicked()
     {
         // Completes synchronously; the Task return only fits the async command signature.
+        _appState.RoomName = RoomName;
         _uiState.RoomCreated();
         return Task.CompletedTask;
     }

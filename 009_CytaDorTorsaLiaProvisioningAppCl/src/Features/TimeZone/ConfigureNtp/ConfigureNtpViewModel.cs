@@ -137,9 +137,9 @@ public partial class ConfigureNtpViewModel : ObservableRecipient, ILastVisitedPa
     [RelayCommand]
     private void OnNtpServerChanged()
     {
-        // Only the format error is cleared on edit; a connection-failed state survives typing, so
-        // the next Next accepts the edited text without contacting it.
-        if (State == ConfigureNtpViewState.InvalidNtpServer)
+        // Editing clears the format error and the connection-failed state, so the next Next
+        // checks the edited text.
+        if (State is ConfigureNtpViewState.InvalidNtpServer or ConfigureNtpViewState.NtpServerConnectionFailed)
         {
             State = ConfigureNtpViewState.EnterNtpServer;
         }

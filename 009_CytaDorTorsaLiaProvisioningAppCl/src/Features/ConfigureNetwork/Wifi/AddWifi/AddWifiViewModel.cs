@@ -240,10 +240,10 @@ public partial class AddWifiViewModel : ObservableRecipient, IRecipient<NetworkC
             
             ScrollToTop();
             ViewState = AddWifiViewState.Success;
+            SubmitButtonEnabledCheck();
         }
-        // Leaves Success and GeneralError as they are. If the device is not connected yet, this
-        // moves the view from waiting back to Default.
-        SubmitButtonEnabledCheck();
+        // If the device is not connected yet, the view keeps waiting for a later status message
+        // or the timeout.
     }
     
     private void ClearErrorState()

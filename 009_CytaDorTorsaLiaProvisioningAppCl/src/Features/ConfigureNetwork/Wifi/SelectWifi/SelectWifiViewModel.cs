@@ -91,7 +91,7 @@ public partial class SelectWifiViewModel : ObservableRecipient, IRecipient<Devic
         {
             // The timer keeps running here, so an empty result can still end in the no-networks
             // notice.
-            WifiNetworks.Clear();
+            WifiNetworks = new();
         }
         else
         {
@@ -143,6 +143,8 @@ public partial class SelectWifiViewModel : ObservableRecipient, IRecipient<Devic
     private async Task RescanClicked()
     {
         DisposePreviousWifiScan();
+        // Stopped so that the new scan's 40 seconds start again when ScanWifi starts the timer.
+        _wifiScanTimer.Stop();
         // Cached results are cleared so the next update holds only networks from the new scan.
         _appState.ClientDevice?.WifiNetworks?.Clear();
         await ScanWifi();
