@@ -28,11 +28,10 @@ namespace Fenlario.NET.Sdk.Networking {
 
 
         /// <summary>
-        /// Compares only as many bytes as the shorter array holds, so an empty content always gives
-        /// true.
+        /// A container shorter than the content gives false; an empty content always gives true.
         /// </summary>
         public static bool StartsWith(this byte[] container, byte[] content) {
-            return container.Zip(content, (a, b) => a == b).All(areEqual => areEqual);
+            return container.Length >= content.Length && container.Zip(content, (a, b) => a == b).All(areEqual => areEqual);
         }
     }
 }

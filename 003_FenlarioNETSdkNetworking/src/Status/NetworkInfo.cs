@@ -125,7 +125,7 @@ namespace Fenlario.NET.Sdk.Networking.Status
                 // EAP method at 30.
                 macAddress = new PhysicalAddress(payload.Slice(23, 6));
                 isSecure = payload[29] == IsLinkSecured;
-                eapMethod = (EapMethod) payload[30];
+                eapMethod = Enum.IsDefined((EapMethod) payload[30]) ? (EapMethod) payload[30] : EapMethod.Unknown;
             }
         }
     }

@@ -55,8 +55,8 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection
             {
                 await config.WiFi.SetEnabled(true);
 
-                // The event stream is built before the scan command is written so that early scan
-                // reports are not lost; it ends at the end-of-scan marker.
+                // The event stream is listened to before the scan command is written so that early
+                // scan reports are not lost; it ends at the end-of-scan marker.
                 var dtos = ((IConnectionGnpChannel)gnpChannel).Events
                     .SelectNotNull(WlanScanEventDto.Deserialize)
                     .TakeWhile(entry => entry != WlanScanEventDto.EndOfScanEvent);
@@ -65,13 +65,15 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection
                     .GroupBy(dto => dto.Ssid)
                     .Select(WiFiScanEntryFromDtoGroup)
                     .Merge()
-                    .Timeout(timeout);
+                    .Timeout(timeout)
+                    .Replay();
+                var listening = timedOutResultStream.Connect();
 
                 await gnpChannel
                     .Write(NetworkingCommands.WlanScanning, true, 2500)
                     .GetAwaiter();
 
-                return timedOutResultStream;
+                return timedOutResultStream.Finally(listening.Dispose);
             });
 
         private async Task WriteConnectionParameters(WiFiConnectionParameters parameters)
