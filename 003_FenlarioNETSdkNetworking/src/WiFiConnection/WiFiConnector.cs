@@ -41,7 +41,7 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection
 
             // The listener is subscribed before the radio is re-enabled, otherwise a Connected
             // event raised quickly after SetEnabled(true) could be missed.
-            var connectedEvent = ListenForConnectedEvent(connectionParameters);
+            var connectedEvent = ListenForConnectedEvent(connectionParameters, timeout);
 
             await config.WiFi.SetEnabled(true);
 
@@ -101,7 +101,7 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection
             }
         }
 
-        private async Task ListenForConnectedEvent(WiFiConnectionParameters connParams)
+        private async Task ListenForConnectedEvent(WiFiConnectionParameters connParams, TimeSpan timeout)
         {
             // Any event other than Connected or Disconnected ends the wait with a
             // WiFiConnectException that carries the parameters used.
@@ -111,10 +111,10 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection
                     WlanConnectionEvent.Connected => true,
                     WlanConnectionEvent.Disconnected => false,
                     _ => throw new WiFiConnectException(evt.ToErrorType(), connParams),
-                }).Publish();
+                }).Timeout(timeout).Publish();
 
             // Publish and Connect start the subscription at once, so the listener is already
-            // active when this method returns its task.
+            // active when this method returns its task; it ends at the latest after the timeout.
             using (var _ = connectedEvent.Connect())
             {
                 await connectedEvent.GetAwaiter();

@@ -132,9 +132,9 @@ public partial class AddWifiViewModel : ObservableRecipient, IRecipient<NetworkC
         if (args.Source is ScrollViewer)
         { 
             // The background is shifted by the negated scroll offset so it moves together with the
-            // content.
+            // content; the bound offset keeps the scroll viewer's own position.
             PageBackgroundYOffset = -args.VerticalOffset;
-            ScrollViewerVerticalOffset = -args.VerticalOffset;
+            ScrollViewerVerticalOffset = args.VerticalOffset;
         }
     }
     
