@@ -3,7 +3,7 @@ using Fenlario.NET.Sdk.Networking;
 using Fenlario.NET.Sdk.Networking.Configuration;
 using Fenlario.NET.Sdk.Networking.Status;
 using Fenlario.NET.Sdk.Networking.WiFiConnection;
-using ProvisioningApp.Tests._002_Files;
+using ProvisioningApp.Tests.Files;
 
 namespace ProvisioningApp.Tests._003_Networking;
 

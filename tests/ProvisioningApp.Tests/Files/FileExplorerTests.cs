@@ -5,7 +5,7 @@ using Fenlario.NET.Sdk.Comm;
 using Fenlario.NET.Sdk.Files;
 using Xunit;
 
-namespace ProvisioningApp.Tests._002_Files;
+namespace ProvisioningApp.Tests.Files;
 
 public class FileExplorerTests
 {

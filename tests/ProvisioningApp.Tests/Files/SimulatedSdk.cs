@@ -1,7 +1,7 @@
 using Fenlario.NET.Sdk.Comm;
 using Fenlario.NET.Sdk.Core;
 
-namespace ProvisioningApp.Tests._002_Files;
+namespace ProvisioningApp.Tests.Files;
 
 /// <summary>
 /// Starts the device SDK stand-in with the one simulated device of its devices.json.
