@@ -5,7 +5,7 @@ using Fenlario.NET.Sdk.Networking.Status;
 using Fenlario.NET.Sdk.Networking.WiFiConnection;
 using ProvisioningApp.Tests.Files;
 
-namespace ProvisioningApp.Tests._003_Networking;
+namespace ProvisioningApp.Tests.Networking;
 
 /// <summary>
 /// The networking module's objects on a fresh simulated device.

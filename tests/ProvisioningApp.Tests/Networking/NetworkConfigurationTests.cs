@@ -7,7 +7,7 @@ using Fenlario.NET.Sdk.Networking.Configuration.Ntp;
 using Fenlario.NET.Sdk.Networking.Status;
 using Xunit;
 
-namespace ProvisioningApp.Tests._003_Networking;
+namespace ProvisioningApp.Tests.Networking;
 
 public class NetworkConfigurationTests : NetworkingTestsBase
 {

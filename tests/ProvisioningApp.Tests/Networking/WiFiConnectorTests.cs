@@ -7,12 +7,12 @@ using Fenlario.NET.Sdk.Networking.Status;
 using Fenlario.NET.Sdk.Networking.WiFiConnection;
 using Xunit;
 
-namespace ProvisioningApp.Tests._003_Networking;
+namespace ProvisioningApp.Tests.Networking;
 
 /// <summary>
 /// The simulated device has the Wi-Fi networks of devices.json in reach: "Office" (WPA2 personal, two
 /// access points) and "Corporate" (WPA2 enterprise, user "camera"). Scanning and connecting are tested
-/// through 008 (SdkServiceTests); the failures are tested here.
+/// through the client library (SdkServiceTests); the failures are tested here.
 /// </summary>
 public class WiFiConnectorTests : NetworkingTestsBase
 {
@@ -54,7 +54,7 @@ public class WiFiConnectorTests : NetworkingTestsBase
     }
 
     [Fact]
-    public async Task A_scan_entry_with_access_and_authentication_bytes_003_does_not_know_fails_the_scan()
+    public async Task A_scan_entry_with_access_and_authentication_bytes_the_module_does_not_know_fails_the_scan()
     {
         Device.AddWiFiNetwork(new SimulatedWiFiNetwork("Future", "02-00-00-00-04-01", 5200, -50, 3, [8]));
 
