@@ -11,10 +11,10 @@ using Fenlario.NET.Sdk.Comm;
 using Fenlario.NET.Sdk.Core;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
-using ProvisioningApp.Tests._008_Library;
+using ProvisioningApp.Tests.Library;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Device;
+namespace ProvisioningApp.Tests.Device;
 
 /// <summary>
 /// A host of the library as the program builds it, beside the backend stand-in, with the recorded

@@ -3,10 +3,10 @@ using System.Net;
 using System.Net.Sockets;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services;
 using Microsoft.Extensions.DependencyInjection;
-using ProvisioningApp.Tests._008_Library;
+using ProvisioningApp.Tests.Library;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Device;
+namespace ProvisioningApp.Tests.Device;
 
 public class NetworkTimeTests(BackendFixture backend) : IClassFixture<BackendFixture>
 {

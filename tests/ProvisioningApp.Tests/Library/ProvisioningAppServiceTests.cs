@@ -9,7 +9,9 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Library;
+namespace ProvisioningApp.Tests.Library;
+
+using Device = CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.ProvisioningAppProvisioningOperations.Device;
 
 public class ProvisioningAppServiceTests(BackendFixture backend) : IClassFixture<BackendFixture>
 {

@@ -3,10 +3,10 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 using Fenlario.NET.Sdk.Files;
-using ProvisioningApp.Tests._008_Library;
+using ProvisioningApp.Tests.Library;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Device;
+namespace ProvisioningApp.Tests.Device;
 
 /// <summary>
 /// The backend stand-in sends Device_created when the device is claimed and then knows it; the

@@ -15,7 +15,7 @@ public interface IAgentStatusHandler
     void Handle( string message );
 
     /// <summary>
-    /// The status codes the device agent reports, as 001's AgentStatusConstants define them.
+    /// The status codes the device agent reports, as the shared library's AgentStatusConstants define them.
     /// </summary>
     enum KnownStatusCode : byte
     {

@@ -1,10 +1,10 @@
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models.Enums;
-using ProvisioningApp.Tests._008_Library;
+using ProvisioningApp.Tests.Library;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Device;
+namespace ProvisioningApp.Tests.Device;
 
 /// <summary>
 /// The device has firmware 1.0.0; the firmware service's latest for its product is 1.10.0. The update

@@ -6,7 +6,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.GoogleAnalytics;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Library;
+namespace ProvisioningApp.Tests.Library;
 
 public class AnalyticsAndLogTests(BackendFixture backend) : IClassFixture<BackendFixture>
 {

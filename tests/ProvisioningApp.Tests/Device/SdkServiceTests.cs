@@ -4,10 +4,10 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using Fenlario.NET.Sdk.Comm;
 using Fenlario.NET.Sdk.Networking.Status;
 using Fenlario.NET.Sdk.Networking.WiFiConnection;
-using ProvisioningApp.Tests._008_Library;
+using ProvisioningApp.Tests.Library;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Device;
+namespace ProvisioningApp.Tests.Device;
 
 /// <summary>
 /// The simulated device (SIM0000001, product 12297) has Ethernet at 127.0.0.11 by DHCP (127.0.0.21

@@ -1,8 +1,8 @@
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Activation;
-using ProvisioningApp.Tests._008_Library;
+using ProvisioningApp.Tests.Library;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Device;
+namespace ProvisioningApp.Tests.Device;
 
 public class ActivationTests(BackendFixture backend) : DeviceTestsBase(backend)
 {

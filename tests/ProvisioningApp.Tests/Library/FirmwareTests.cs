@@ -4,7 +4,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Library;
+namespace ProvisioningApp.Tests.Library;
 
 public class FirmwareTests(BackendFixture backend) : IClassFixture<BackendFixture>
 {

@@ -5,10 +5,10 @@ using alroZa.ShellHost;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
-using ProvisioningApp.Tests._008_Device;
+using ProvisioningApp.Tests.Device;
 using Xunit;
 
-namespace ProvisioningApp.Tests._008_Library;
+namespace ProvisioningApp.Tests.Library;
 
 /// <summary>
 /// The backend stand-in on a free loopback port, and hosts of the library whose settings point at it.
