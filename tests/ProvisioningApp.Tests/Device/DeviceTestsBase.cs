@@ -48,7 +48,7 @@ public abstract class DeviceTestsBase(BackendFixture backend) : IClassFixture<Ba
 }
 
 /// <summary>
-/// Stands in for the program's app and enrollment state (009), which this test host cannot load: it
+/// Stands in for the program's app and enrollment state, which this test host cannot load: it
 /// records the calls in order, keeps what is set, holds the device attached last and its new firmware,
 /// and sends the message of a finished firmware update's exit code, as the app state does.
 /// </summary>
