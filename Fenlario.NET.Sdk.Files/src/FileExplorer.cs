@@ -118,7 +118,7 @@ namespace Fenlario.NET.Sdk.Files
             {
                 return await GnpChannel.ReadWithParams<int, string>(FileCommand.ReadFileHeader, filename);
             }
-            catch (NackException e) when ((int)e.SubCommand == 247)
+            catch (NackException e) when (e.SubCommand == 247)
             {
                 throw new FileNotFoundOnDeviceException(filename);
             }
@@ -144,7 +144,7 @@ namespace Fenlario.NET.Sdk.Files
                 FileDeletionHandle deletionChecker = new FileDeletionHandle(this.GnpChannel);
                 await deletionChecker.AwaitFileDeletion(cancellationToken);
             }
-            catch (NackException e) when ((int)e.SubCommand == 247)
+            catch (NackException e) when (e.SubCommand == 247)
             {
                 throw new FileNotFoundOnDeviceException(filename);
             }

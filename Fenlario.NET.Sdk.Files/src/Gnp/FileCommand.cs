@@ -84,7 +84,7 @@ namespace Fenlario.NET.Sdk.Files.Gnp
         /// The reply carries the file size as a big-endian int starting at payload offset 1.
         /// </summary>
         public static readonly IGnpReadWriteCommand<int, string> ReadFileHeader = new GnpReadWriteCommand<int, string>(commandId, FileSubcommand.Read,
-                                                                                                                       reply => (int)reply.Payload.ReadBigEndianInt(1),
+                                                                                                                       reply => reply.Payload.ReadBigEndianInt(1),
                                                                                                                        filename =>
                                                                                                                        {
                                                                                                                            var bytes = FileHeaderSerializer.SerializeFilename(filename);
