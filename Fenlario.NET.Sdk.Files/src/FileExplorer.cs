@@ -99,7 +99,7 @@ namespace Fenlario.NET.Sdk.Files
             while (totalBytesRead < fileSize)
             {
                 // Segments are appended in arrival order until the reported size is reached.
-                byte[] response = await GnpChannel.ReadWithParams<byte[], int>(FileCommand.ReadNextFileSegment, 64);
+                byte[] response = await GnpChannel.ReadWithParams<byte[], int>(FileCommand.ReadNextFileSegment, FileId.NextBlock);
                 // An empty segment would loop forever and an oversized one would overflow the
                 // buffer, so both abort the read.
                 if (response == null || response.Length == 0 || response.Length > fileSize - totalBytesRead)
