@@ -25,8 +25,7 @@ namespace Fenlario.NET.Sdk.Files
         /// </summary>
         public async Task<DeletionStatus> GetStatus()
         {
-            var status = await this.gnpChannel.Read<DeletionStatus>(FileCommand.GetDeletionStatus).FirstAsync();
-            return status;
+            return await this.gnpChannel.Read<DeletionStatus>(FileCommand.GetDeletionStatus).FirstAsync();
         }
 
         public Task AwaitFileDeletion()

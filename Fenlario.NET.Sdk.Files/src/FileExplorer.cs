@@ -77,8 +77,7 @@ namespace Fenlario.NET.Sdk.Files
         public async Task<FileInfo> GetFileInfo(string filename)
         {
             // Matches the name exactly; unlike Exists, case matters here.
-            FileInfo info = await GetFileListing().FirstOrDefaultAsync(info => info.Name == filename) ?? throw new FileNotFoundOnDeviceException(filename);
-            return info;
+            return await GetFileListing().FirstOrDefaultAsync(info => info.Name == filename) ?? throw new FileNotFoundOnDeviceException(filename);
         }
 
         public async Task<bool> Exists(string filename)
