@@ -48,8 +48,8 @@ namespace Fenlario.NET.Sdk.Networking.Configuration
             // The Ethernet DHCP and enable settings use sub-commands 176 and 179; WiFi uses 180
             // and 183. Each pair must stay distinct for each interface.
             return new NetworkInterfaceConfiguration(NetworkInterface.Ethernet
-                                                   , 176
-                                                   , 179
+                                                   , NetworkingCommands.NetworkDhcpEthernetSubCmd
+                                                   , NetworkingCommands.NetworkEnabledEthernetSubCmd
                                                    , gnpChannel);
         }
 
@@ -61,8 +61,8 @@ namespace Fenlario.NET.Sdk.Networking.Configuration
         internal static INetworkInterfaceConfiguration CreateWiFi(IGnpChannel gnpChannel)
         {
             return new NetworkInterfaceConfiguration(NetworkInterface.WiFi
-                                                   , 180
-                                                   , 183
+                                                   , NetworkingCommands.NetworkDhcpWlanSubCmd
+                                                   , NetworkingCommands.NetworkEnabledWlanSubCmd
                                                    , gnpChannel);
         }
 

@@ -1,3 +1,4 @@
+using Fenlario.NET.Sdk.GNP.Commands;
 using Fenlario.NET.Sdk.GNP.Serialization;
 using Fenlario.NET.Sdk.GNP.Types;
 
@@ -11,7 +12,7 @@ namespace Fenlario.NET.Sdk.Networking.Gnp
     {
         public byte SubCommand { get; }
 
-        public byte Command { get; } = 19;
+        public byte Command { get; } = GnpCommands.SystemNe;
 
         public System.Func<GNP.GnpPacket, bool> Deserialize { get; } = BoolSerialization.ParseBool;
 

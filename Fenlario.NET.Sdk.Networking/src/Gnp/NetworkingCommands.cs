@@ -46,13 +46,12 @@ internal static class NetworkingCommands
     private const byte WlanPskPbkdf2 = 0x02;
 
     /// <summary>
-    /// 0x66 is the same value as CertificateMakeRequestSubCmd (102), and this request goes through
-    /// the Config group rather than SystemNe.
+    /// This request goes through the Config group rather than SystemNe.
     /// </summary>
     public static readonly IGnpWriteCommand<byte> CertificateMakeRequest =
         new GnpWriteCommand<byte>(
             GnpCommands.Config,
-            0x66,
+            CertificateMakeRequestSubCmd,
             certificateId =>
             {
                 // Layout is a 2-byte little-endian version followed by the certificate id, so id 5
@@ -64,23 +63,19 @@ internal static class NetworkingCommands
                 return bytes;
             });
 
-    /// <summary>
-    /// 0xd3 is the same value as CertificateUpdateSubCmd (211).
-    /// </summary>
     public static readonly IGnpWriteCommand<CertificateAction> CertificateUpdate =
         new GnpWriteCommand<CertificateAction>(
             GnpCommands.SystemNe,
-            0xd3,
+            CertificateUpdateSubCmd,
             action => action.Serialize());
 
     /// <summary>
-    /// 0xee is the same value as NetProxyCfgSubCmd (238), and the payload is the action's numeric
-    /// value as one byte.
+    /// The payload is the action's numeric value as one byte.
     /// </summary>
     public static readonly IGnpWriteCommand<NetProxyCfgAction> NetProxyCfg =
         new GnpWriteCommand<NetProxyCfgAction>(
             GnpCommands.SystemNe,
-            0xee,
+            NetProxyCfgSubCmd,
             (NetProxyCfgAction action) => { return new[] { (byte)action }; });
 
     public static readonly IGnpReadWriteCommand<bool, bool> NtpSecEnable =
@@ -175,12 +170,9 @@ internal static class NetworkingCommands
             BoolSerialization.ParseBool,
             BoolSerialization.SerializeBool);
 
-    /// <summary>
-    /// 0xd0 is the same value as WlanSsidSubCmd (208).
-    /// </summary>
     public static readonly IGnpReadWriteCommand<string, string> WlanSsid = new GnpReadWriteCommand<string, string>(
         GnpCommands.SystemNe,
-        0xd0,
+        WlanSsidSubCmd,
         StringSerialization.ParseLengthPrefixedString,
         ssid =>
         {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
 using Fenlario.NET.Sdk.GNP;
+using Fenlario.NET.Sdk.GNP.Commands;
 using Fenlario.NET.Sdk.Networking.WiFiConnection;
 
 /// <summary>
@@ -45,13 +46,13 @@ internal class WlanScanEventDto(PhysicalAddress bssid, string ssid, double frequ
 
     private static bool IsScanEntryPacket(GnpPacket packet)
     {
-        return packet is { Command: 13, SubCommand: 101 };
+        return packet is { Command: GnpCommands.Config, SubCommand: NetworkingCommands.WlanScanningSubCmd };
     }
 
     private static WiFiConnectionProtocol[] ParseSupportedProtocols(byte access, IEnumerable<byte> authBytes)
     {
         // Note that standard authentication is the 'None'.
-        if (access == 0) //Standard Authentication protocol detected for the given access method.
+        if (access == WlanModeSerializer.AccessAuthNone) //Standard Authentication protocol detected for the given access method.
         {
             return [];
         }

@@ -87,7 +87,7 @@ namespace Fenlario.NET.Sdk.Networking.Status
             // Only packets with this command and subcommand pair count, and only if payload byte 0
             // names this interface. Other interfaces' events on the shared channel are dropped.
             return packet.Command == 18 &&
-                packet.SubCommand == 25 &&
+                packet.SubCommand == NetworkingCommands.NetworkEventSubCmd &&
                 packet.Payload[0] == (byte)NetworkInterface;
         }
     }

@@ -22,7 +22,7 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection
         internal static readonly TimeSpan ScanEntryGroupTimeSpan = TimeSpan.FromMilliseconds(200);
 
         private IObservable<WlanConnectionEvent> WlanConnectionEvents => ((IConnectionGnpChannel)gnpChannel).Events
-            .Where(packet => packet.Command == 18 && packet.SubCommand == 27)
+            .Where(packet => packet.Command == 18 && packet.SubCommand == NetworkingCommands.WlanConnectionSubCmd)
             .Select(packet => (WlanConnectionEvent)packet.Payload[0]);
 
         public WiFiConnector(INetworkConfiguration config, IGnpChannel gnpChannel)

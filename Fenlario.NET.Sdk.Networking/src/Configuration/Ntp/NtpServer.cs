@@ -33,7 +33,7 @@ namespace Fenlario.NET.Sdk.Networking.Configuration.Ntp
         /// Delete sends no separate delete command. It writes the slot with server type 0, which is
         /// not a defined NtpServerType member, and no host name.
         /// </summary>
-        public Task Delete() => gnpChannel.Write(NetworkingCommands.WriteNtpSecConfig, new NtpServerGnpDto(index, (byte)default(NtpServerType), null)).FirstAsync().ToTask();
+        public Task Delete() => gnpChannel.Write(NetworkingCommands.WriteNtpSecConfig, new NtpServerGnpDto(index, NtpServerGnpDto.NoServerType, null)).FirstAsync().ToTask();
 
         public async Task<NtpServerName> Read()
         {
