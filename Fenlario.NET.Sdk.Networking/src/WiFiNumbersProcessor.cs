@@ -31,11 +31,11 @@ namespace Fenlario.NET.Sdk.Networking {
         /// </summary>
         public static int SignalStrengthDbmAsPercent(int signalStrengthDbm) {
             var (min, max) = SignalStrengthDbmRange;
-            var signalRange = signalStrengthDbm + Math.Abs(min);
-            var percentRange = max - min;
-            var percentScalingFactor = 100.0 / percentRange;
-            var okay = signalRange * percentScalingFactor;
-            return Convert.ToInt32(Math.Round(okay));
+            var signalAboveMin = signalStrengthDbm + Math.Abs(min);
+            var dbmRange = max - min;
+            var percentScalingFactor = 100.0 / dbmRange;
+            var percent = signalAboveMin * percentScalingFactor;
+            return Convert.ToInt32(Math.Round(percent));
         }
     }
 }

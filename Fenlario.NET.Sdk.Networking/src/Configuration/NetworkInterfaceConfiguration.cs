@@ -17,24 +17,24 @@ namespace Fenlario.NET.Sdk.Networking.Configuration
         /// </summary>
         private readonly IGnpChannel gnpChannel;
         private readonly IGnpReadWriteCommand<bool, bool> dhcp;
-        private readonly IGnpReadWriteCommand<bool, bool> network;
+        private readonly IGnpReadWriteCommand<bool, bool> networkEnabled;
 
         /// <summary>
         /// Initializes an instance of <see cref="NetworkInterfaceConfiguration" />.
         /// </summary>
         /// <param name="networkInterface">The network interface.</param>
         /// <param name="dhcpSubCmd">The DHCP sub command.</param>
-        /// <param name="networkSubCmd">The network sub command.</param>
+        /// <param name="networkEnabledSubCmd">The network enabled sub command.</param>
         /// <param name="gnpChannel">The underlying GNP channel.</param>
         public NetworkInterfaceConfiguration(NetworkInterface networkInterface
                                            , byte dhcpSubCmd
-                                           , byte networkSubCmd
+                                           , byte networkEnabledSubCmd
                                            , IGnpChannel gnpChannel)
         {
             NetworkInterface     = networkInterface;
             this.gnpChannel      = gnpChannel;
             dhcp                 = new BoolConfigGnpReadWriteCommand(dhcpSubCmd);
-            network              = new BoolConfigGnpReadWriteCommand(networkSubCmd);
+            networkEnabled       = new BoolConfigGnpReadWriteCommand(networkEnabledSubCmd);
             AuthenticationMethod = new AuthenticationMethodSetting(NetworkInterface, gnpChannel);
         }
 
@@ -84,7 +84,7 @@ namespace Fenlario.NET.Sdk.Networking.Configuration
         /// <inheritdoc />
         public Task<bool> IsEnabled()
         {
-            return gnpChannel.Read(network).FirstAsync()
+            return gnpChannel.Read(networkEnabled).FirstAsync()
                               .ToTask();
         }
 
@@ -100,7 +100,7 @@ namespace Fenlario.NET.Sdk.Networking.Configuration
         /// <inheritdoc />
         public Task SetEnabled(bool isEnabled)
         {
-            return gnpChannel.Write(network, isEnabled).FirstAsync()
+            return gnpChannel.Write(networkEnabled, isEnabled).FirstAsync()
                               .ToTask();
         }
 

@@ -27,9 +27,9 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection {
         /// Every reason needs a case here. Without one, the default branch throws, and so does the
         /// WiFiConnectException constructor.
         /// </summary>
-        public static string GetErrorMessage(this WiFiConnectExceptionReason evt, WiFiConnectionParameters connParams) {
+        public static string GetErrorMessage(this WiFiConnectExceptionReason reason, WiFiConnectionParameters connParams) {
             var name = connParams.NetworkName;
-            switch (evt) {
+            switch (reason) {
                 case WiFiConnectExceptionReason.EapFailure:
                     return $"The EAP authentication with the Wi-Fi network '{name}' failed.";
 
@@ -50,7 +50,7 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection {
                     return $"The Wi-Fi configuration on the device is invalid, therefore the connection to the Wi-Fi network '{name}' failed. This is usually caused by a misalignment between the authentication method set on the device and the one requested when connecting to the Wi-Fi network. You can set the authentication method on the device via {AuthenticationMethodName} or {WiFiAuthenticationMethodName}.";
 
                 default:
-                    throw new ArgumentException($"Unknown WiFiConnectErrorType: {evt}", nameof(evt));
+                    throw new ArgumentException($"Unknown WiFiConnectErrorType: {reason}", nameof(reason));
             }
         }
     }

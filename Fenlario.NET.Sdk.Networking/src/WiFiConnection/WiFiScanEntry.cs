@@ -69,7 +69,7 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection
         /// list.
         /// </summary>
         public bool NeedsAccessProtocol()
-            => AccessPoints.All(nw => nw.NeedsAccessProtocol);
+            => AccessPoints.All(ap => ap.NeedsAccessProtocol);
 
         /// <summary>
         /// The protocol is accepted when any single access point supports it.
@@ -78,7 +78,7 @@ namespace Fenlario.NET.Sdk.Networking.WiFiConnection
             => AccessPoints.Any(ap => ap.SupportsProtocol(connectionProtocol));
 
         public WiFiConnectionParameters ConnectWithoutPassword(WiFiConnectionProtocol protocol)
-            => CreateConnectionParams(protocol, a => WiFiConnectionParameters.WithoutPassword(NetworkName, a));
+            => CreateConnectionParams(protocol, connectionProtocol => WiFiConnectionParameters.WithoutPassword(NetworkName, connectionProtocol));
 
         public WiFiConnectionParameters ConnectWithPassword(WiFiConnectionProtocol connectionProtocol, string password)
             => CreateConnectionParams(connectionProtocol, protocol => WiFiConnectionParameters.WithPassword(NetworkName, protocol, password));
