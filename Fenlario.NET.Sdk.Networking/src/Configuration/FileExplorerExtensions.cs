@@ -38,8 +38,7 @@ internal static class FileExplorerExtensions
     {
         try
         {
-            var content = await fileExplorer.ReadUtf8File(fileName);
-            return content;
+            return await fileExplorer.ReadUtf8File(fileName);
         }
         catch (FileNotFoundOnDeviceException)
         {

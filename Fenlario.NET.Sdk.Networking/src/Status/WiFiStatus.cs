@@ -18,8 +18,7 @@ namespace Fenlario.NET.Sdk.Networking.Status
         /// </summary>
         protected override IObservable<WiFiInfo> CreateInfo(NetworkInfo networkInfo)
         {
-            var readP = GnpChannel.Read(NetworkingCommands.WlanConnectionInfo);
-            return readP.Select(wlanConnectionInfo =>
+            return GnpChannel.Read(NetworkingCommands.WlanConnectionInfo).Select(wlanConnectionInfo =>
                     WiFiInfo.FromNetworkAndWlanConnectionInfo(networkInfo, wlanConnectionInfo));
         }
     }
