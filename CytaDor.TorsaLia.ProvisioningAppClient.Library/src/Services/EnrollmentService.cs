@@ -5,6 +5,7 @@ using alroZa.Core.Logging;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Settings;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.ProvisioningApp;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.ProvisioningAppProvisioningOperations;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Services;
 
@@ -142,7 +143,7 @@ public sealed class EnrollmentService : IEnrollmentService, IAsyncDisposable
             certificateResponse.DpsIdScope,
             gatewayAuthenticationUri, gatewayServiceUri,
             CreateEnrollmentInstanceId(),
-            "12:00:00");
+            Constants.RenewVeldazoProtocolUpdateCheckInterval);
 
         _enrollmentState.GettingDeviceCertificateSucceeded();
 

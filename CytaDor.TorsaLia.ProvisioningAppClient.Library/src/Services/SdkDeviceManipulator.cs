@@ -34,6 +34,8 @@ using Common.Models;
 
 using Contracts.Services;
 
+using ProvisioningAppShared.Library.Client;
+
 /// <summary>
 /// There is one shared instance, so all per-device state is looked up by serial number on each
 /// call.
@@ -205,7 +207,7 @@ public sealed class SdkDeviceManipulator : ISdkDeviceManipulator
 
         NetworkInfo? networkInfo = await networkStatus.Ethernet.GetInfo();
 
-        var ipAddress = networkInfo?.IpAddress.ToString() ?? "0.0.0.0";
+        var ipAddress = networkInfo?.IpAddress.ToString() ?? Constants.InitialIpAddress;
 
         var connected = await networkStatus.Ethernet.IsConnected();
 

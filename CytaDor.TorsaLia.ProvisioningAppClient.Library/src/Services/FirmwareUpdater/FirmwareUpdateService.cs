@@ -4,6 +4,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services.GoogleAnalytics;
 using alroZa.Core.Time;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Errors;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.FirmwareUpdater;
 
@@ -50,7 +51,7 @@ public class FirmwareUpdateService : IFirmwareUpdateService
         }
         catch (Exception e)
         {
-            await FirmwareUpdateFailed(e, "Firmware download failed", exitCode: 401);
+            await FirmwareUpdateFailed(e, "Firmware download failed", exitCode: (int)ErrorCodes.FirmwareUpdateFailedDownloadError);
             return;
         }
 
@@ -69,7 +70,7 @@ public class FirmwareUpdateService : IFirmwareUpdateService
         }
         catch (Exception e)
         {
-            await FirmwareUpdateFailed(e, "Firmware update failed", exitCode: 402);
+            await FirmwareUpdateFailed(e, "Firmware update failed", exitCode: (int)ErrorCodes.FirmwareUpdateFailedUnknownFWUError);
             return;
         }
 
