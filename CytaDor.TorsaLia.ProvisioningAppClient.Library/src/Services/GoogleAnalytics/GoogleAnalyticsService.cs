@@ -49,10 +49,8 @@ public class GoogleAnalyticsService : IGoogleAnalyticsService
         // The endpoint setting is a composite format string. {0} receives the measurement id and
         // {1} the secret, and the invariant culture keeps the formatting independent of the
         // machine locale.
-        var googleAnalyticsUrl = string.Format(CultureInfo.InvariantCulture, _settings.GoogleAnalyticsMeasurementProtocolEndpoint,
+        _googleAnalyticsUrl = string.Format(CultureInfo.InvariantCulture, _settings.GoogleAnalyticsMeasurementProtocolEndpoint,
                 _settings.GoogleAnalyticsMeasurementId, _settings.GoogleAnalyticsSecret);
-
-        _googleAnalyticsUrl = googleAnalyticsUrl;
     }
 
     public async Task TrackEvent(GoogleAnalyticsEvent googleAnalyticsEvent)
@@ -98,8 +96,6 @@ public class GoogleAnalyticsService : IGoogleAnalyticsService
             { EventParameterName.Events, new List<GoogleAnalyticsEvent> { gaEvent }}
         };
 
-        var content = new StringContent(JsonSerializer.Serialize(eventDictionary), System.Text.Encoding.UTF8, "application/json");
-
-        return content;
+        return new StringContent(JsonSerializer.Serialize(eventDictionary), System.Text.Encoding.UTF8, "application/json");
     }
 }
