@@ -18,7 +18,7 @@ public class ClientInstanceIdService : IClientInstanceIdService
     /// Built from CommonApplicationData, so every user on the machine shares this folder; users are
     /// kept apart only by file name.
     /// </summary>
-    public string LogsFolder => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), @"Fenlario\TorsaLiaProvisioning");
+    public string InstanceIdFolder => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), @"Fenlario\TorsaLiaProvisioning");
     private readonly string userNameFallback = "UserNameFallback";
 
     public ClientInstanceIdService(
@@ -50,13 +50,13 @@ public class ClientInstanceIdService : IClientInstanceIdService
         // file and so share one id.
         var fileNameToUse = string.IsNullOrEmpty(fileName) ? userNameFallback : fileName;
 
-        var clientGuidFile = Path.Combine(LogsFolder, fileNameToUse);
+        var clientGuidFile = Path.Combine(InstanceIdFolder, fileNameToUse);
 
         if (!File.Exists(clientGuidFile))
         {
-            if (!Directory.Exists(LogsFolder))
+            if (!Directory.Exists(InstanceIdFolder))
             {
-                Directory.CreateDirectory(LogsFolder);
+                Directory.CreateDirectory(InstanceIdFolder);
             }
             var instanceId = Guid.NewGuid().ToString();
             using (var file = new StreamWriter(clientGuidFile))

@@ -53,10 +53,10 @@ public class CertificateService : ICertificateService
 
     private string CertificateToString(X509Certificate2 certificate)
     {
-        var base64ex = Convert.ToBase64String(certificate.Export(X509ContentType.Cert));
+        var base64Certificate = Convert.ToBase64String(certificate.Export(X509ContentType.Cert));
         var builder = new StringBuilder();
         builder.AppendLine("-----BEGIN CERTIFICATE-----");
-        builder.AppendLine(base64ex);
+        builder.AppendLine(base64Certificate);
         builder.AppendLine("-----END CERTIFICATE-----");
         return builder.ToString();
     }

@@ -127,9 +127,9 @@ public class ProvisioningGoogleAnalyticsFacade : IProvisioningGoogleAnalyticsFac
 
     public async Task TrackIncompatibleFirmwareVersionEvent()
     {
-        var connectEvent = CreateForEventName(EventName.IncompatibleFwVersion);
+        var incompatibleFirmwareEvent = CreateForEventName(EventName.IncompatibleFwVersion);
         
-        await _googleAnalyticsService.TrackEvent(connectEvent);
+        await _googleAnalyticsService.TrackEvent(incompatibleFirmwareEvent);
     }
     
     public async Task TrackInitializeAppEvent(string type)
@@ -142,15 +142,15 @@ public class ProvisioningGoogleAnalyticsFacade : IProvisioningGoogleAnalyticsFac
     
     public async Task TrackInvalidCredentialsEthernetEvent()
     {
-        var initEvent = CreateForEventName(EventName.NetworkConfig);
-        initEvent.AddEventParameter(EventParameterName.NetworkType, NetworkType.Ethernet);
-        initEvent.AddEventParameter(EventParameterName.Type, "fail");
-        initEvent.AddEventParameter(EventParameterName.ErrorMessage, "Network credentials invalid");
+        var networkConfigEvent = CreateForEventName(EventName.NetworkConfig);
+        networkConfigEvent.AddEventParameter(EventParameterName.NetworkType, NetworkType.Ethernet);
+        networkConfigEvent.AddEventParameter(EventParameterName.Type, "fail");
+        networkConfigEvent.AddEventParameter(EventParameterName.ErrorMessage, "Network credentials invalid");
         // NetworkLogin is sent as the text of true.ToString(), which is "True", not a login-type
         // name as in the other network events.
-        initEvent.AddEventParameter(EventParameterName.NetworkLogin, true.ToString());
+        networkConfigEvent.AddEventParameter(EventParameterName.NetworkLogin, true.ToString());
 
-        await _googleAnalyticsService.TrackEvent(initEvent);
+        await _googleAnalyticsService.TrackEvent(networkConfigEvent);
     }
 
     public async Task TrackMultipleRoomCompletedEvent(string type, int roomsNumber)
@@ -428,27 +428,27 @@ public class ProvisioningGoogleAnalyticsFacade : IProvisioningGoogleAnalyticsFac
     private string CreateUnixEpochTime()
     {
 
-        // Despite the name ms, the cast truncates TotalSeconds, so the value is in seconds.
-        var ms = (long)(_timeService.UtcNow - DateTime.UnixEpoch).TotalSeconds;
-        return ms.ToString(CultureInfo.InvariantCulture).PadRight(16, '0');
+        // The cast truncates TotalSeconds, so the value is in whole seconds.
+        var seconds = (long)(_timeService.UtcNow - DateTime.UnixEpoch).TotalSeconds;
+        return seconds.ToString(CultureInfo.InvariantCulture).PadRight(16, '0');
     }
 
     private async Task TrackSigningRequestEvent(string eventType, string networkType, string action, string step, string exitMessage)
     {
-        var networkConfigEvent = CreateForEventName(EventName.CertificateSigningRequest);
-        networkConfigEvent.AddEventParameter(EventParameterName.NetworkType, networkType);
-        networkConfigEvent.AddEventParameter(EventParameterName.Type, eventType);
+        var signingRequestEvent = CreateForEventName(EventName.CertificateSigningRequest);
+        signingRequestEvent.AddEventParameter(EventParameterName.NetworkType, networkType);
+        signingRequestEvent.AddEventParameter(EventParameterName.Type, eventType);
         // Certificate signing events always report the Certificate login type, whatever network
         // type is passed.
-        networkConfigEvent.AddEventParameter(EventParameterName.NetworkLogin, NetworkLoginType.Certificate.ToString());
-        networkConfigEvent.AddEventParameter(EventParameterName.Action, action);
-        networkConfigEvent.AddEventParameter(EventParameterName.Step, step);
+        signingRequestEvent.AddEventParameter(EventParameterName.NetworkLogin, NetworkLoginType.Certificate.ToString());
+        signingRequestEvent.AddEventParameter(EventParameterName.Action, action);
+        signingRequestEvent.AddEventParameter(EventParameterName.Step, step);
 
         if (exitMessage is not null)
         {
-            networkConfigEvent.AddEventParameter(EventParameterName.ExitMessage, exitMessage);
+            signingRequestEvent.AddEventParameter(EventParameterName.ExitMessage, exitMessage);
         }
 
-        await _googleAnalyticsService.TrackEvent(networkConfigEvent);
+        await _googleAnalyticsService.TrackEvent(signingRequestEvent);
     }
 }
