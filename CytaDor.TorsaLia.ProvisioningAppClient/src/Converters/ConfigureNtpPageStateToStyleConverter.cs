@@ -1,4 +1,4 @@
-using CytaDor.TorsaLia.ProvisioningAppClient.Features.Timezone.ConfigureNtp;
+using CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone.ConfigureNtp;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;

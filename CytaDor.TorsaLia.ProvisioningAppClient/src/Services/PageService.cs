@@ -28,7 +28,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Features.Launch;
 using CytaDor.TorsaLia.ProvisioningAppClient.Features.LinkDeviceToRoom;
 using CytaDor.TorsaLia.ProvisioningAppClient.Features.Room;
 using CytaDor.TorsaLia.ProvisioningAppClient.Features.RoomCompleted;
-using CytaDor.TorsaLia.ProvisioningAppClient.Features.Timezone.ConfigureNtp;
+using CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone.ConfigureNtp;
 using CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone;
 using CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone.Clock;
 

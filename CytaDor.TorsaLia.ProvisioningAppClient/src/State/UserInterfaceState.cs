@@ -32,7 +32,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Features.Room;
 using CytaDor.TorsaLia.ProvisioningAppClient.Features.RoomCompleted;
 using CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone;
 using CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone.Clock;
-using CytaDor.TorsaLia.ProvisioningAppClient.Features.Timezone.ConfigureNtp;
+using CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone.ConfigureNtp;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models.Enums;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services.GoogleAnalytics;

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.Timezone.ConfigureNtp;
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone.ConfigureNtp;
 
 public partial class ConfigureNtpPage : Page
 {

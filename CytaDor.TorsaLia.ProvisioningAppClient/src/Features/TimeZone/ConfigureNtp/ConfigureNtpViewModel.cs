@@ -16,7 +16,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.ProvisioningA
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 
-namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.Timezone.ConfigureNtp;
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone.ConfigureNtp;
 
 public partial class ConfigureNtpViewModel : ObservableRecipient, ILastVisitedPageAware, IRecipient<DeviceDetachedMessage>
 {

@@ -1,4 +1,4 @@
-namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.Timezone.ConfigureNtp;
+namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.TimeZone.ConfigureNtp;
 
 /// <summary>
 /// The two failure states keep a badly formed server apart from an unreachable one.
