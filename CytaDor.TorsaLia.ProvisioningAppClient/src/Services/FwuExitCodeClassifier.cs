@@ -70,7 +70,7 @@ public sealed class FwuExitCodeClassifier
     /// </summary>
     public bool IsErrorExitCode(int exitCode)
     {
-        return exitCode != 0;
+        return exitCode != (int)SupportedFwuExitCode.Success;
     }
 
     public DescriptionAndAction GetDescriptionAndMessage(int exitCode)

@@ -41,6 +41,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models.Enums;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models.Errors;
 using CytaDor.TorsaLia.ProvisioningAppClient.Strings;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Errors;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.State;
 
@@ -486,7 +487,7 @@ public partial class UserInterfaceState : ObservableRecipient,
         // generic error.
         message.Reply(true);
 
-        HandleError(new ErrorDetails(999,
+        HandleError(new ErrorDetails((int)ErrorCodes.UnknownError,
                                      Resources.Errors_UnknownError_Header,
                                      Resources.Errors_UnknownError_Copy,
                                      Resources.Errors_UnknownError_Action));
@@ -724,7 +725,7 @@ public partial class UserInterfaceState : ObservableRecipient,
         BackgroundVisible = true;
         ProgressBarVisible = true;
 
-        ErrorDetails errorDetails = new(1,
+        ErrorDetails errorDetails = new((int)ErrorCodes.ApplicationAlreadyRunning,
                                         Resources.Errors_ApplicationAlreadyRunning_Header,
                                         string.Empty,
                                         string.Empty);
@@ -752,7 +753,7 @@ public partial class UserInterfaceState : ObservableRecipient,
 
     public void ShowIncompatibleFirmwareVersionError()
     {
-        ErrorDetails errorDetails = new(200,
+        ErrorDetails errorDetails = new((int)ErrorCodes.UnsupportedFirmwareVersion,
                                         Resources.Errors_IncompatibleFirmwareVersion_Header,
                                         Resources.Errors_IncompatibleFirmwareVersion_Copy,
                                         Resources.Errors_IncompatibleFirmwareVersion_Action);
@@ -776,7 +777,7 @@ public partial class UserInterfaceState : ObservableRecipient,
 
     public void ShowFirmwareUpgradeFailed(IRelayCommand<ErrorDetails> retryCommand)
     {
-        ErrorDetails errorDetails = new(400,
+        ErrorDetails errorDetails = new((int)ErrorCodes.FirmwareUpdateFailed,
                                         Resources.Errors_FirmwareUpdate_Failed_Header,
                                         Resources.Errors_FirmwareUpdate_Failed_Copy,
                                         string.Empty);
@@ -804,7 +805,7 @@ public partial class UserInterfaceState : ObservableRecipient,
 
     public void ShowUsbMassStorageDisabled(IRelayCommand<ErrorDetails> retryCommand)
     {
-        ErrorDetails errorDetails = new(400,
+        ErrorDetails errorDetails = new((int)ErrorCodes.FirmwareUpdateFailed,
                                         Resources.Errors_FirmwareUpdate_Failed_Header,
                                         Resources.Errors_UsbMassStorage_Disabled_Copy,
                                         string.Empty);
@@ -819,7 +820,7 @@ public partial class UserInterfaceState : ObservableRecipient,
     public void ShowDeviceDisconnectedError(ErrorDetails errorDetails = null, IRelayCommand<ErrorDetails> command = null, string commandLabel = null)
         => Application.Current.Dispatcher.Invoke(() =>
                                                  {
-                                                     errorDetails ??= new ErrorDetails(201,
+                                                     errorDetails ??= new ErrorDetails((int)ErrorCodes.DeviceDisconnected,
                                                                                        Resources.Errors_DeviceDisconnected_Header,
                                                                                        Resources.Errors_DeviceDisconnected_Copy,
                                                                                        Resources.Errors_DeviceDisconnected_Action);
@@ -857,7 +858,7 @@ public partial class UserInterfaceState : ObservableRecipient,
         BackgroundVisible = true;
         ProgressBarVisible = false;
 
-        ErrorDetails errorDetails = new(2,
+        ErrorDetails errorDetails = new((int)ErrorCodes.ApplicationDeprecated,
                                         Resources.App_OutdatedVersion_Header,
                                         string.Empty,
                                         Resources.App_OutdatedVersion_Action);
@@ -873,7 +874,7 @@ public partial class UserInterfaceState : ObservableRecipient,
         BackgroundVisible = true;
         ProgressBarVisible = false;
 
-        ErrorDetails errorDetails = new(800,
+        ErrorDetails errorDetails = new((int)ErrorCodes.UnknownNetworkError,
                                         Resources.App_CannotConnectToInternet_Header,
                                         string.Empty,
                                         string.Empty);
@@ -889,7 +890,7 @@ public partial class UserInterfaceState : ObservableRecipient,
         BackgroundVisible = true;
         ProgressBarVisible = false;
 
-        ErrorDetails errorDetails = new(3,
+        ErrorDetails errorDetails = new((int)ErrorCodes.ApplicationUpdateAvailable,
                                         Resources.App_NewVersionAvailable_Header,
                                         string.Empty,
                                         Resources.App_NewVersionAvailable_Action);

@@ -140,7 +140,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
                 // 800 is the code the catch in ValidateProvisioningCodeAsync raises, so this is
                 // the retry after a network failure. It re-sends only if the screen is still
                 // waiting on validation and a code is held. Any other code is logged and rethrown.
-                case 800:
+                case (int)ErrorCodes.UnknownNetworkError:
                     if (State == ConnectToOrganizationViewState.CodeValidation && Code != null)
                     {
                         _ = Task.Run(() => ValidateProvisioningCodeAsync(Code));
@@ -225,7 +225,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
                 _log.Error(e, "Exception thrown when validation provisioning code");
                 // This must stay equal to the case 800 in HandleError, or the retry action will
                 // throw instead of re-sending.
-                const int errorCode = 800;
+                const int errorCode = (int)ErrorCodes.UnknownNetworkError;
                 var errorDetails = new ErrorDetails(errorCode, Resources.ConnectToOrganization_UnknownNetworkError_Header,
                     Resources.ConnectToOrganization_UnknownNetworkError_Copy, Resources.ConnectToOrganization_UnknownNetworkError_Action);
                 var command = new RelayCommand<ErrorDetails>(HandleError);

@@ -13,6 +13,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Models.Enums;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models.Errors;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models.Mappers;
 using CytaDor.TorsaLia.ProvisioningAppClient.Strings;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Errors;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.EnrollDevice;
 public partial class EnrollDeviceViewModel :
@@ -91,7 +92,7 @@ public partial class EnrollDeviceViewModel :
             // Code 599 ties this error to the retry branch in HandleError; changing one without
             // the other makes retry throw.
             var errorDetails = new ErrorDetails(
-            errorCode: 599,
+            errorCode: (int)ErrorCodes.UnknownEnrollmentError,
             header: Resources.EnrollDevicePage_UnknownError_Header,
             description: string.Empty,
             action: Resources.EnrollDevicePage_UnknownError_Action);
@@ -112,7 +113,7 @@ public partial class EnrollDeviceViewModel :
     {
         ArgumentNullException.ThrowIfNull(errorDetails);
 
-        if (errorDetails.ErrorCode == 599)
+        if (errorDetails.ErrorCode == (int)ErrorCodes.UnknownEnrollmentError)
         {
             _uiState.RetryEnrollment();
         }

@@ -102,7 +102,7 @@ public partial class FirmwareUpdateViewModel(
         // Other exit codes get the generic dialog.
         if (SupportedFwuExitCode.DeviceBusyCallOrStreaming == exitCode)
         {
-            var errorDetails = new ErrorDetails(40, Resources.Errors_FirmwareUpdate_ErrorCode40_Header, string.Empty, Resources.Errors_FirmwareUpdate_ErrorCode40_Action);
+            var errorDetails = new ErrorDetails((int)SupportedFwuExitCode.DeviceBusyCallOrStreaming, Resources.Errors_FirmwareUpdate_ErrorCode40_Header, string.Empty, Resources.Errors_FirmwareUpdate_ErrorCode40_Action);
             string customButtonText = Resources.Errors_FirmwareUpdate_ErrorCode40__CustomAction;
             _uiState.ShowFirmwareUpgradeFailed(retryCommand, errorDetails, customButtonText);
             return;
