@@ -627,26 +627,24 @@ public partial class UserInterfaceState : ObservableRecipient,
 
     public double MapViewModelToProgressValue(object viewModel)
     {
-        double progressValue = viewModel switch
+        return viewModel switch
         {
-            ConnectToOrganizationViewModel => 25,
-            CreateMeetingRoomViewModel => 50,
-            LinkDeviceToRoomViewModel => 50,
-            ConnectEthernetViewModel => 75,
-            ConfigureEthernetViewModel => 75,
-            EnrollDeviceViewModel => 80,
+            ConnectToOrganizationViewModel => ConnectToOrganizationViewModel.ProgressBarValue,
+            CreateMeetingRoomViewModel => CreateMeetingRoomViewModel.ProgressBarValue,
+            LinkDeviceToRoomViewModel => LinkDeviceToRoomViewModel.ProgressBarValue,
+            ConnectEthernetViewModel => ConnectEthernetViewModel.ProgressBarValue,
+            ConfigureEthernetViewModel => ConfigureEthernetViewModel.ProgressBarValue,
+            EnrollDeviceViewModel => EnrollDeviceViewModel.ProgressBarValue,
             RoomViewModel => 100,
             TimeZoneViewModel => EnrollmentFinished ? 100 : 60,
-            ConfigureNtpViewModel => 60,
+            ConfigureNtpViewModel => ConfigureNtpViewModel.ProgressBarValue,
             _ => ProgressBarValue
         };
-
-        return progressValue;
     }
 
     public double MapEnrollmentStateToProgresValue(DeviceEnrollmentState deviceEnrollmentState)
     {
-        double enrollmentProgressValue = deviceEnrollmentState switch
+        return deviceEnrollmentState switch
         {
             DeviceEnrollmentState.Default => 0,
             DeviceEnrollmentState.StoppingAgent => 5,
@@ -671,8 +669,6 @@ public partial class UserInterfaceState : ObservableRecipient,
             DeviceEnrollmentState.IotHubConnectionSuccessful => 100,
             _ => 0
         };
-
-        return enrollmentProgressValue;
     }
 
     public bool ViewRestored(object viewModel)
@@ -681,9 +677,7 @@ public partial class UserInterfaceState : ObservableRecipient,
 
         // A view counts as restored only when it is the last visited page, compared by full type
         // name. Transient data is never handed to any other page.
-        bool viewRestored = _navigationService.LastVisitedPage == viewModel.GetType().FullName;
-
-        return viewRestored;
+        return _navigationService.LastVisitedPage == viewModel.GetType().FullName;
     }
 
     public object RestoredViewTransientData(object viewModel)
