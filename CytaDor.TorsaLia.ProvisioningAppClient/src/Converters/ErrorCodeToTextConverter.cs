@@ -1,5 +1,6 @@
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.MicroServices.ProvisioningAppProvisioningOperations;
 using CytaDor.TorsaLia.ProvisioningAppClient.Strings;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 using System.Globalization;
 using System.Windows.Data;
 
@@ -20,7 +21,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Converters
                  ? errorCodes switch
                  {
                      ErrorCodes.MeetingRoomNameExists => errorTemplate,
-                     ErrorCodes.MeetingRoomNameTooLong => string.Format(culture, errorTemplate, 56),
+                     ErrorCodes.MeetingRoomNameTooLong => string.Format(culture, errorTemplate, Constants.Panacast50DeviceNameMaxLength),
                      _ => string.Empty
                  }
                  : string.Empty;

@@ -10,6 +10,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Extensions;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 
 using Fenlario.NET.Sdk.Core.Types;
 
@@ -109,7 +110,7 @@ public class SyncTimeFromDeviceTimer(ISdkDeviceManipulator sdkDeviceManipulator,
 
         // About ticks 1 to 15 extrapolate; the next starts an unawaited device read and restarts
         // the count, skipping extrapolation for that tick.
-        if (_deviceSyncStopWatch.ElapsedMilliseconds > 15_000)
+        if (_deviceSyncStopWatch.ElapsedMilliseconds > Constants.DeviceTimeSyncIntervalInMilliseconds)
         {
             TaskHelper.RunAndForget(() => DeviceSync());
             _deviceSyncStopWatch.Restart();

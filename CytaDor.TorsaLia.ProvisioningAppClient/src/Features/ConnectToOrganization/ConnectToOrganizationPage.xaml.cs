@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 using alroZa.Core.Logging;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
@@ -24,7 +25,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
       private void AddPasteCommandSupport()
       {
          // Twelve matches the code0 to code11 boxes declared in the page markup.
-         for (int i = 0; i < 12; i++)
+         for (int i = 0; i < Constants.ProvisioningCodeLength; i++)
          {
             if (FindName("code" + i) is TextBox textBox)
             {
@@ -64,7 +65,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
                   textBox.Text = text.Trim().ToUpper(CultureInfo.InvariantCulture);
                   textBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Right));
                }
-               else if (text.Trim().Length == 12)
+               else if (text.Trim().Length == Constants.ProvisioningCodeLength)
                {
                   // A full twelve-character code goes to the view model, which spreads it across
                   // all boxes; any other length is dropped. The trim is only used for the length

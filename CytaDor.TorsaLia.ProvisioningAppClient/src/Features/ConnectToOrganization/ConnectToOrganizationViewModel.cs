@@ -59,8 +59,8 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
         /// InvalidProvisioningCodeErrorMessage.
         /// </summary>
         [ObservableProperty]
-        [StringLength(12, MinimumLength = 12, ErrorMessage = MinLengthErrorMessage)]
-        [RegularExpression(@"^[A-Z0-9]{0,12}$",
+        [StringLength(Constants.ProvisioningCodeLength, MinimumLength = Constants.ProvisioningCodeLength, ErrorMessage = MinLengthErrorMessage)]
+        [RegularExpression(Constants.ProvisioningCodeAllowedCharactersRegex,
             ErrorMessage = InvalidProvisioningCodeErrorMessage)]
         private string? _code;
 
@@ -330,7 +330,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConnectToOrganization
         private void ClearTextBoxes()
         {
             // 12 matches the properties Code0 through Code11.
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < Constants.ProvisioningCodeLength; i++)
             {
                 this[$"Code{i}"] = null;
             }

@@ -16,6 +16,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models.Errors;
 using CytaDor.TorsaLia.ProvisioningAppClient.Strings;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 using alroZa.Core.Logging;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.CreateMeetingRoom;
@@ -230,6 +231,6 @@ public partial class CreateMeetingRoomViewModel : ObservableRecipient, ILastVisi
    {
       // The limit counts UTF-8 bytes, not characters: 56 ASCII letters pass, but a name of 20
       // three-byte characters (60 bytes) fails even though it is only 20 characters long.
-      return System.Text.Encoding.UTF8.GetByteCount(roomName) <= 56;
+      return System.Text.Encoding.UTF8.GetByteCount(roomName) <= Constants.Panacast50DeviceNameMaxLength;
    }
 }

@@ -14,6 +14,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services.GoogleAnalytics;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Extensions;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConfigureNetwork.Wifi.SelectWifi;
 
@@ -47,7 +48,7 @@ public partial class SelectWifiViewModel : ObservableRecipient, IRecipient<Devic
     /// <summary>
     /// 40000 ms, i.e. 40 seconds from the start of a scan until the timeout check.
     /// </summary>
-    private readonly System.Timers.Timer _wifiScanTimer = new(40000);
+    private readonly System.Timers.Timer _wifiScanTimer = new(Constants.WifiScanTimeInMiliseconds);
 
     [ObservableProperty]
     private SelectWifiViewState _viewState;
