@@ -150,7 +150,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Controls
 
             if (d is RoundProgressIndicatorElement progressIndicator)
             {
-                indicator = d as RoundProgressIndicatorElement;
+                indicator = progressIndicator;
                 ArgumentNullException.ThrowIfNull(indicator);
             }
 

@@ -23,8 +23,7 @@ public class DownloadService : IDownloadService
 
         try
         {
-            var response = await httpClient.GetByteArrayAsync(url);
-            return response;
+            return await httpClient.GetByteArrayAsync(url);
         }
         catch (Exception exception)
         {

@@ -112,8 +112,7 @@ public partial class CreateMeetingRoomViewModel : ObservableRecipient, ILastVisi
          return;
       }
 
-      bool value = keyValuePair.Value;
-      if (keyValuePair.Key == "restoreRoomName" && value)
+      if (keyValuePair.Key == "restoreRoomName" && keyValuePair.Value)
       {
          RoomName = _appState.RoomName;
          _log.Information("View {viewName} was restored to user with room name: {roomName}", "CreateMeetingRoomViewModel", RoomName);
@@ -144,7 +143,7 @@ public partial class CreateMeetingRoomViewModel : ObservableRecipient, ILastVisi
       {
          // The name already saved in app state wins over the transient text captured when the view
          // was left.
-         object? restoredRoomName = (object?)_appState.RoomName ?? _uiState.RestoredViewTransientData(this);
+         object? restoredRoomName = _appState.RoomName ?? _uiState.RestoredViewTransientData(this);
          if (restoredRoomName != null)
          {
             RoomName = restoredRoomName as string;

@@ -32,7 +32,7 @@ public partial class EnrollDeviceViewModel :
     private string? _enrollmentErrorMessage = null;
     private CancellationTokenSource? _agentErrorCancellationTokenSource;
 
-    public const double ProgressBarValue = (double)80;
+    public const double ProgressBarValue = 80;
 
     [ObservableProperty]
     private EnrollDeviceViewState _viewState;

@@ -85,12 +85,12 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
         // device reaches ThrowIfNull below and throws.
         if (ViewState == ConfigureWifiViewState.Connecting)
         {
-            if (message == null!)
+            if (message == null)
             {
                 return;
             }
             
-            if (AppState.ClientDevice == null!)
+            if (AppState.ClientDevice == null)
             {
                 return;
             }
@@ -150,7 +150,7 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
         // Set before the request so SetViewState accepts status messages that arrive while it is
         // running.
         ViewState = ConfigureWifiViewState.Connecting;
-        if (AppState.ClientDevice == null! || AppState.WifiNetwork == null!) return;
+        if (AppState.ClientDevice == null || AppState.WifiNetwork == null) return;
 
         try
         {
@@ -251,9 +251,9 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
             ErrorMessage = Resources.Errors_UnknownError_Header;
             ViewState = ConfigureWifiViewState.GeneralError;
             // Cancels this command's own run so that its cancel command returns to its idle state.
-            if (NextClickedCancelCommand.CanExecute(null!))
+            if (NextClickedCancelCommand.CanExecute(null))
             {
-                NextClickedCancelCommand.Execute(null!);
+                NextClickedCancelCommand.Execute(null);
             }
         }
     }
