@@ -138,11 +138,11 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Controls
         }
 
         /// <summary>
-        /// Maps to linear progress indicator.
+        /// Maps to round progress indicator.
         /// </summary>
         /// <param name="d">The d.</param>
         /// <returns></returns>
-        private static RoundProgressIndicatorElement MapToLinearProgressIndicator(DependencyObject d)
+        private static RoundProgressIndicatorElement MapToRoundProgressIndicator(DependencyObject d)
         {
             // This yields null when d is not a RoundProgressIndicatorElement. The callback's
             // null-conditional call then does nothing.
@@ -167,7 +167,7 @@ namespace CytaDor.TorsaLia.ProvisioningAppClient.Controls
             // progress forces a full repaint.
             return new PropertyChangedCallback((d, e) =>
             {
-                MapToLinearProgressIndicator(d)?.InvalidateVisual();
+                MapToRoundProgressIndicator(d)?.InvalidateVisual();
             });
         }
     }

@@ -91,9 +91,9 @@ public class ErrorHandlingService : IErrorHandlingService, IErrorHandlingAware
 
         var genericErrorPage = _pageService.GetPage(typeof(GenericErrorViewModel).FullName!);
         var relayCommand = command ?? DefaultCommand;
-        var cmd = commandLabel ?? DefaultCommandLabel;
+        var label = commandLabel ?? DefaultCommandLabel;
 
-        var errorData = new ErrorData(errorDetails, relayCommand, cmd, secondaryCommand, secondaryCommandLabel);
+        var errorData = new ErrorData(errorDetails, relayCommand, label, secondaryCommand, secondaryCommandLabel);
 
         // The ErrorData rides along as navigation extra data and is read back in
         // OnGenericErrorContentLoaded.

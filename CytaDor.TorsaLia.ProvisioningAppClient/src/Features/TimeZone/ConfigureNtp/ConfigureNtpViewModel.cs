@@ -189,8 +189,8 @@ public partial class ConfigureNtpViewModel : ObservableRecipient, ILastVisitedPa
         _uiState.NtpAssigned();
     }
 
-    private bool IsNtpServerUriValid(string netServer)
+    private bool IsNtpServerUriValid(string ntpServerUri)
     {
-        return _urlPattern.Match(netServer).Success;
+        return _urlPattern.Match(ntpServerUri).Success;
     }
 }

@@ -101,9 +101,9 @@ public partial class
         if(_uiState.ViewRestored(this))
         {
             var transientData = _uiState.RestoredViewTransientData(this);
-            if(transientData is EapMethod savedProxySettings)
+            if(transientData is EapMethod savedEapMethod)
             {
-                SelectedEapMethod = savedProxySettings;
+                SelectedEapMethod = savedEapMethod;
                 _log.Information("View {viewName} was restored to user with proxy details", "ProxyServerConfigurationViewModel");
             }
         }

@@ -25,7 +25,7 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
     private readonly IUserInterfaceState _uiState;
     private readonly ISdkDeviceManipulator _sdkDeviceManipulator;
     private readonly ILog _log;
-    private readonly int _ethernetCredentialsTimeout;
+    private readonly int _networkConnectionTimeoutInSeconds;
     private readonly IProvisioningGoogleAnalyticsFacade _provisioningGoogleAnalyticsFacade;
     private readonly WiFiConnectionProtocol _wifiConnectionProtocol;
 
@@ -65,9 +65,9 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
         _appState = appState;
         _sdkDeviceManipulator = sdkDeviceManipulator;
         _log = log;
-        // Falls back to 30 seconds when no settings object is given. Despite the field name, this
-        // is how long a Wi-Fi attempt waits for a status message.
-        _ethernetCredentialsTimeout = settings?.NetworkConnectionTimeoutInSeconds ?? 30;
+        // Falls back to 30 seconds when no settings object is given. This is how long a Wi-Fi
+        // attempt waits for a status message.
+        _networkConnectionTimeoutInSeconds = settings?.NetworkConnectionTimeoutInSeconds ?? 30;
         _provisioningGoogleAnalyticsFacade = provisioningGoogleAnalyticsFacade;
         if (_appState.WifiNetwork == null)
         {
@@ -242,7 +242,7 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
     {
         // This always waits the full period, for example 30 seconds, even if success came earlier.
         // The state check below then does nothing.
-        await Task.Delay(TimeSpan.FromSeconds(_ethernetCredentialsTimeout), token);
+        await Task.Delay(TimeSpan.FromSeconds(_networkConnectionTimeoutInSeconds), token);
 
         // No network connected event arrived in the expected timeout period ⇒ report error.
         if (ViewState == ConfigureWifiViewState.Connecting)
