@@ -20,8 +20,8 @@ internal class TenantScope : ITenantContext, ITenantScope
     {
         get
         {
-            if (_scopeContext.TryGetProperty("tenantid", out var tenantId))
-                return tenantId.PropertyValue;
+            if (_scopeContext.TryGetProperty("tenantid", out var tenantIdProperty))
+                return tenantIdProperty.PropertyValue;
 
             return null;
         }
