@@ -52,16 +52,16 @@ internal class GlobalLogger : IGlobalLogger
 
         // A separate Error-level logger for Serilog's own failures, so they do not loop back
         // through the main pipeline.
-        var selfLogger = new LoggerConfiguration()
+        var selfLoggerConfiguration = new LoggerConfiguration()
                 .MinimumLevel.Is(LogEventLevel.Error)
             ;
         var selfLogSinkProviderListenerSettings = new SelfLogSinkProviderSettings(codeTimeLogSettings.LogSourceName, logSettings);
         foreach (var sinkProvider in selfLogProviders)
         {
-            selfLogger = sinkProvider.ConfigureSinks(selfLogger, selfLogSinkProviderListenerSettings);
+            selfLoggerConfiguration = sinkProvider.ConfigureSinks(selfLoggerConfiguration, selfLogSinkProviderListenerSettings);
         }
 
-        _selfLogger = selfLogger.CreateLogger();
+        _selfLogger = selfLoggerConfiguration.CreateLogger();
 
         _wrapperLogger = new WrapperLogger(loggerConfiguration.CreateLogger());
     }
