@@ -399,7 +399,7 @@ internal class AlrozaServiceCollection : IAlrozaServiceCollection
             {
                 // Disposal interfaces are never registered as services, although they still count
                 // toward duplicate detection above.
-                foreach (var intf in allInterfaces.Where(t => t != typeof(IDisposable) && t != typeof(IAsyncDisposable)))
+                foreach (var intf in allInterfaces.Where(x => x != typeof(IDisposable) && x != typeof(IAsyncDisposable)))
                 {
                     DetermineLifetimeAndRegisterInterfaceType(intf, t);
                     typesAlreadyRegistered.Add(intf);
