@@ -95,9 +95,8 @@ internal class RestClientImpl : IRestClient, IHealthRestClient, IRestClientHttpR
             fileName = fileName.Trim('"');
         }
 
-        var restClientStreamResponse = new RestClientStreamResponse(await result.Content.ReadAsStreamAsync().ConfigureAwait(false), 
+        return new RestClientStreamResponse(await result.Content.ReadAsStreamAsync().ConfigureAwait(false), 
             contentType, fileName);
-        return restClientStreamResponse;
     }
 
     public async Task<string?> SendStringAsync(IAdHocRestEndpoint endpoint, string relativeUri, HttpMethod method,

@@ -37,7 +37,7 @@ internal class RestClientSettings : IRestClientSettings
         } while(numberOfNamePartsToGiveAChance != 0 && overrideRelativeUrlOrNull == null);
         
         // Fallback used when no prefix has a configured override.
-        var defaultRelativeRestUrl = "api/v1/testconnection";
+        var defaultRelativeRestUrl = Constants.DefaultRelativeTestConnectionUrl;
         return overrideRelativeUrlOrNull ?? defaultRelativeRestUrl;
     }
 
