@@ -224,7 +224,7 @@ public partial class AppState : ObservableObject, IAppState
             EthernetEnabled = false,
             Connected = false,
             AuthenticationMethod = "None",
-            IpAddress = "0.0.0.0",
+            IpAddress = Constants.InitialIpAddress,
             EapMethod = "None"
         };
         Send(new NetworkConnectionStatusChangedMessage(ClientDevice.Connected));

@@ -14,6 +14,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Contracts.Services.GoogleAn
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Extensions;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Strings;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConfigureNetwork.ProxyQuestion;
 
@@ -68,7 +69,7 @@ public partial class ProxyQuestionViewModel : ObservableRecipient, IRecipient<De
             return;
         }
 
-        if (_appState.ClientDevice?.Connected == false || _appState.ClientDevice?.IpAddress == "0.0.0.0")
+        if (_appState.ClientDevice?.Connected == false || _appState.ClientDevice?.IpAddress == Constants.InitialIpAddress)
         {
             _uiState.EthernetConnectionLost();
         }

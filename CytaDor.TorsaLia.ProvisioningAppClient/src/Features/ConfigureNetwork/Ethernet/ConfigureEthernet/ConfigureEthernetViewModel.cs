@@ -20,6 +20,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Settings;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Models.Errors;
 using CytaDor.TorsaLia.ProvisioningAppClient.Strings;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConfigureNetwork.Ethernet.ConfigureEthernet;
 
@@ -211,7 +212,7 @@ public partial class ConfigureEthernetViewModel : ObservableRecipient, IRecipien
     {
         _log.Information("State updating {@State}", new { device.Connected, State, device.IpAddress });
 
-        if (device.IpAddress != "0.0.0.0" && State is ConfigureEthernetViewState.ValidateCredentials && string.Equals(device.EapMethod, PeapMSChapV2, StringComparison.OrdinalIgnoreCase))
+        if (device.IpAddress != Constants.InitialIpAddress && State is ConfigureEthernetViewState.ValidateCredentials && string.Equals(device.EapMethod, PeapMSChapV2, StringComparison.OrdinalIgnoreCase))
         {
             if (NextClickedCancelCommand.CanExecute(null))
             {

@@ -16,6 +16,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.GoogleAnalytics;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Common.Models.Enums;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 using System.Windows;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConfigureNetwork.Ethernet.ConnectEthernet;
@@ -192,7 +193,7 @@ public partial class
             return;
         }
 
-        if (device.IpAddress != "0.0.0.0")
+        if (device.IpAddress != Constants.InitialIpAddress)
         {
             ViewState = ConnectEthernetViewState.ConnectionSuccessful;
             return;
@@ -232,7 +233,7 @@ public partial class
         var device = _appState.ClientDevice;
         // Same address rule as SetViewState, but it does not check whether the authentication
         // question was answered.
-        if (device.Connected && device.IpAddress != "0.0.0.0")
+        if (device.Connected && device.IpAddress != Constants.InitialIpAddress)
         {
             ViewState = ConnectEthernetViewState.ConnectionSuccessful;
             return;

@@ -21,6 +21,7 @@ using Fenlario.NET.Sdk.Networking.WiFiConnection;
 using System;
 using System.Windows.Controls;
 using CytaDor.TorsaLia.ProvisioningAppClient.Contracts.State;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 
 namespace CytaDor.TorsaLia.ProvisioningAppClient.Features.ConfigureNetwork.Wifi.AddWifi;
 
@@ -233,7 +234,7 @@ public partial class AddWifiViewModel : ObservableRecipient, IRecipient<NetworkC
 
     private void SetViewState(ClientDevice device)
     {
-        if (device.IpAddress != "0.0.0.0" && device.Connected && ViewState == AddWifiViewState.WaitingForNetworkConnection)
+        if (device.IpAddress != Constants.InitialIpAddress && device.Connected && ViewState == AddWifiViewState.WaitingForNetworkConnection)
         {
             TaskHelper.RunAndForget(() => _provisioningGoogleAnalyticsFacade.TrackWifiConnectedEvent("Add Wifi network", NetworkLoginType.Password, SelectedProtocol?.ToString()));
             _log.Information("[AddWifiViewModel] Set state to Success {@Data}", new { IpAddress = device.IpAddress, ConnectedToWifi = device.Connected });

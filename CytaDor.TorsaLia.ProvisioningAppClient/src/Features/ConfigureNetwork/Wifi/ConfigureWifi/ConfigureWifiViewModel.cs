@@ -15,6 +15,7 @@ using CytaDor.TorsaLia.ProvisioningAppClient.Library.Services.GoogleAnalytics;
 using CytaDor.TorsaLia.ProvisioningAppClient.Library.Settings;
 using CytaDor.TorsaLia.ProvisioningAppClient.Messages;
 using CytaDor.TorsaLia.ProvisioningAppClient.Strings;
+using CytaDor.TorsaLia.ProvisioningAppShared.Library.Client;
 using Fenlario.NET.Sdk.Networking.Status;
 using Fenlario.NET.Sdk.Networking.WiFiConnection;
 
@@ -214,7 +215,7 @@ public partial class ConfigureWifiViewModel : ObservableRecipient, IRecipient<Ne
 
     private void SetViewState(Library.Common.Models.ClientDevice device)
     {
-        if (device.IpAddress != "0.0.0.0" && ViewState == ConfigureWifiViewState.Connecting && device.Connected)
+        if (device.IpAddress != Constants.InitialIpAddress && ViewState == ConfigureWifiViewState.Connecting && device.Connected)
         {
             TaskHelper.RunAndForget(() =>
                 _provisioningGoogleAnalyticsFacade.TrackWifiConnectedEvent(
